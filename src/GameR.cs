@@ -1,7 +1,4 @@
 using Newtonsoft.Json.Linq;
-using Smartfox2X.Framework;
-using SmartfoxLibrary.Managers;
-using SmartfoxLibrary.Utilities;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -130,7 +127,7 @@ public class GameR : MonoBehaviour, GameCentre
         // Spins the selected chip's highlight ring, one full turn every 4 seconds, looping; the
         // reset loop above cancels it on every chip before this starts it again.
         LeanTween.rotateAround(selectedChip[0].transform.GetChild(0).gameObject, Vector3.back, 360, 4).setLoopClamp();
-        SetChipHighLightPos(transform);
+        SetChipHighLightPos(selectedChip[0].transform);
         // Play buttons start disabled until a bet exists; only INFO is left usable.
         EnablePlayButton(UIManager.ButtonType.BET, false);
         EnablePlayButton(UIManager.ButtonType.REPEAT, false);
@@ -652,6 +649,26 @@ public class GameR : MonoBehaviour, GameCentre
         {
             ButtonBlocker.gameObject.SetActive(false);
         }
+    }
+
+    public void EnableInfoAnimation(bool enable)
+    {
+    }
+
+    public void SwitchSpritePlayWin(bool win)
+    {
+    }
+
+    public void EnablePasswordButton(bool enable)
+    {
+    }
+
+    public void Blink()
+    {
+    }
+
+    public void ResetHighlight()
+    {
     }
 
     #endregion

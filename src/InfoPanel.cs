@@ -684,7 +684,7 @@ public class InfoPanel : MonoBehaviour
                 getGameHistoryURL = getGameHistoryURL1 + "listTodayGames.php?username=" + GameController.Instance.userName + "&game=FC1" + "&time=" + serverTime;
                 break;
             case GameType.RT1:
-                getGameHistoryURL = getGameHistoryURL1 + "listTodayGames.phpusername=" + GameController.Instance.userName + "&game=RT1" + "&time=" + serverTime;
+                getGameHistoryURL = getGameHistoryURL1 + "listTodayGames.php?username=" + GameController.Instance.userName + "&game=RT1" + "&time=" + serverTime;
                 break;
         }
         ClearResultHistory(resultCont);
@@ -692,6 +692,7 @@ public class InfoPanel : MonoBehaviour
         rulesBtn.GetComponent<Image>().sprite = normalSprite;
         historyBtn.GetComponent<Image>().sprite = normalSprite;
         resultBtn.GetComponent<Image>().sprite = pressedSprite;
+        StartCoroutine(loadResult(new WWW(getGameHistoryURL)));
     }
 
     public void ClaimTicket()

@@ -5,6 +5,8 @@ using System.Drawing.Printing;
 using System.IO;
 using System.Text;
 using UnityEngine;
+using Font = System.Drawing.Font;
+using FontStyle = System.Drawing.FontStyle;
 
 public class PrinterJob : MonoBehaviour
 {
@@ -1141,6 +1143,9 @@ public class PrinterJob : MonoBehaviour
     /// </summary>
     void pd_PrintPage(object sender, PrintPageEventArgs ev)
     {
+        // Mono draws printed text in points whatever the page unit, and images in the page unit,
+        // so both are laid out in points to keep the barcode in its gap.
+        ev.Graphics.PageUnit = GraphicsUnit.Point;
         float linesPerPage = 0;
         float yPos = 0;
         int count = 0;

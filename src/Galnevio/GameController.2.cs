@@ -165,6 +165,12 @@ namespace Galnevio
                                 powerSpinMode = false;
                             }
                             UpdateSpinHistory(dt);
+                            // With auto claim on, the server has claimed this round's wins; their slips print.
+                            if (UIManager.Instance.AutoClaim)
+                            {
+                                gameID = spinID;
+                                loadHistory(PrinterJob.PrintType.AUTO_CLAIM);
+                            }
                             // Only one game-over wait may run at a time. The earlier one is
                             // stopped before a new one is started for this result.
                             if (waitForGame != null)
@@ -920,7 +926,7 @@ namespace Galnevio
                                 {
                                     foreach (GameHistory ghis in gameHistory)
                                     {
-                                        if (ghis.ticketId.ToString() == ticketID)
+                                        if (ghis.ticketId.ToString() == dt.GetLong("ticket_id").ToString())
                                         {
                                             UIManager.Instance.printJob.CreateData(ghis, PrinterJob.PrintType.CANCEL, 0);
                                         }

@@ -1,4 +1,4 @@
-using PrinterJob;
+using static PrinterJob;
 using SFSLitJson;
 using Sfs2X.Entities.Data;
 using System;
@@ -821,7 +821,7 @@ namespace Galnevio
                         PrintTickets(printType);
                         break;
 
-                    case PrintType.LAST_CLAIM:
+                    case PrintType.ALL_CLAIM:
                         PrintAllTickets(printType);
                         break;
 

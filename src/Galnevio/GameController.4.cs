@@ -3,11 +3,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using Sfs2X.Entities.Data;
-using DG.Tweening;
 using Sfs2X.Util;
 using Sfs2X;
 using Sfs2X.Core;
-using MiniJSON;
 
 namespace Galnevio
 {

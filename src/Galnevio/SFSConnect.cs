@@ -82,7 +82,7 @@ namespace Galnevio
       }
 
       cfg = new ConfigData();
-      cfg.Host = defaultHost;
+      cfg.Host = Environment.GetEnvironmentVariable("GAME_SERVER_HOST") ?? defaultHost;
       cfg.Port = defaultTcpPort;
       cfg.Zone = defaultZone;
 

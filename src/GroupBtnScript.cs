@@ -1,5 +1,4 @@
 using Galnevio;
-using DG.Tweening;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -7,7 +6,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Has one static hook with an empty body.
 /// </summary>
-public class GroupBtn : MonoBehaviour
+public class GroupBtnScript : MonoBehaviour
 {
     public static void RefreshInfoUI()
     {
