@@ -14,6 +14,10 @@ using UnityEngine.UI;
 public class Game : MonoBehaviour, GameCentre
 {
     const string NotEnoughCoins = "Not enough coins";
+    /// <summary>
+    /// Seats a random pick covers in one section.
+    /// </summary>
+    const int randomPicks = 5;
 
     public GameObject spinWheelCtrl, spinWheelCtrl2, spinWheelCtrl3;
     public SpinWheelnew spinScriptCS, spinScriptCS2, spinScriptCS3;
@@ -23,10 +27,6 @@ public class Game : MonoBehaviour, GameCentre
     public GameObject rightPanel, wheel, highlight, blocker, chipHighlight;
     public GameObject winSingleBetSlotInfoUI, winDoubleBetSlotInfoUI, winTripleBetSlotInfoRUI;
     public Button clearBtn, repeatBtn, doubleBtn, infoBtn, betBtn, removeBtn, oddBtn, evenBtn;
-    /// <summary>
-    /// Seats a random pick covers in one section.
-    /// </summary>
-    public int randomPicks = 5;
     /// <summary>
     /// While set, a seat or line click takes the current chip back instead of placing it.
     /// </summary>
@@ -89,10 +89,12 @@ public class Game : MonoBehaviour, GameCentre
         GameController.Instance.SendDoubleRequest(OnError);
     }
 
+    /// <summary>
+    /// Opens the info panel on today's tickets; OnInfoPressed shows the panel before it loads.
+    /// </summary>
     public void InfoBtnPressed()
     {
-        GameController.Instance.SendPaySlipRequest();
-        UIManager.Instance.OnHistoryPressed(false);
+        UIManager.Instance.infoPanel.GetComponent<InfoPanel>().OnInfoPressed();
     }
 
     public void RemoveBtnPressed()

@@ -227,7 +227,7 @@ public class GameCards : MonoBehaviour, GameCentre
     /// <summary>
     /// Each group shows the total staked on its cards.
     /// </summary>
-    public void UpdateTotalBalanceGroup()
+    public virtual void UpdateTotalBalanceGroup()
     {
         Dictionary<string, int> stakes = GameController.Instance.seatBetDict;
         foreach (GroupButtonJJ group in groups)

@@ -17,7 +17,7 @@ public static partial class GameScenes
     /// <summary>
     /// The pockets in wheel order, as SpinWheelRoulette lists them; 37 is 00.
     /// </summary>
-    static readonly int[] WheelOrder = { 17, 5, 22, 34, 15, 3, 24, 36, 13, 1, 37, 27, 10, 25, 29, 12, 8, 19, 31, 18, 6, 21, 33, 16, 4, 23, 35, 14, 2, 0, 28, 9, 26, 30, 11, 7, 20, 32 };
+    static readonly int[] RouletteWheelOrder = { 17, 5, 22, 34, 15, 3, 24, 36, 13, 1, 37, 27, 10, 25, 29, 12, 8, 19, 31, 18, 6, 21, 33, 16, 4, 23, 35, 14, 2, 0, 28, 9, 26, 30, 11, 7, 20, 32 };
 
     static GameObject BuildRT1()
     {
@@ -43,11 +43,11 @@ public static partial class GameScenes
         view.winMarker = Make("WinMarker", root);
         view.infoPanel = UIManager.Instance.infoPanel;
 
-        view.clearBtn = PlayButton("Clear", root);
-        view.repeatBtn = PlayButton("Repeat", root);
-        view.doubleBtn = PlayButton("Double", root);
-        view.betBtn = PlayButton("Bet", root);
-        view.infoBtn = PlayButton("Info", root);
+        view.clearBtn = RoulettePlayButton("Clear", root);
+        view.repeatBtn = RoulettePlayButton("Repeat", root);
+        view.doubleBtn = RoulettePlayButton("Double", root);
+        view.betBtn = RoulettePlayButton("Bet", root);
+        view.infoBtn = RoulettePlayButton("Info", root);
         view.refreshBtn = Btn("Refresh", root);
         view.muteBtn = Btn("Mute", root, null, "Sound On");
 
@@ -82,29 +82,31 @@ public static partial class GameScenes
         for (int n = 0; n < view.BetButtons.Length; n++)
         {
             view.BetButtons[n] = Make<Button>(n.ToString(), view.buttonContainer);
+            // Twelve columns of three from 1 at the bottom left; 0 and 00 left of them.
+            view.BetButtons[n].transform.localPosition = n == 0 || n == 37 ? new Vector3(-40f, n == 0 ? 20f : 60f, 0f) : new Vector3((n - 1) / 3 * 40f, (n - 1) % 3 * 40f, 0f);
             Label("Value", view.BetButtons[n].transform);
             view.BetButtons[n].gameObject.AddComponent<BetButton>();
         }
-        foreach (int[] numbers in InsideGroups())
+        foreach (int[] numbers in RouletteInsideGroups())
         {
             string[] seats = Array.ConvertAll(numbers, n => n.ToString());
             RouletteGroup(view.buttonContainer, string.Join(",", Array.ConvertAll(seats, s => s == "37" ? "00" : s)), seats, ButtonConnecter.GroupBetType.C1);
         }
         for (int i = 0; i < 3; i++)
         {
-            RouletteGroup(view.buttonContainer, "C" + (i + 1), Numbers(12 * i + 1, 12, 1), ButtonConnecter.GroupBetType.C1 + i);
-            RouletteGroup(view.buttonContainer, "R" + (i + 1), Numbers(3 - i, 12, 3), ButtonConnecter.GroupBetType.R1 + i);
+            RouletteGroup(view.buttonContainer, "C" + (i + 1), RouletteNumbers(12 * i + 1, 12, 1), ButtonConnecter.GroupBetType.C1 + i);
+            RouletteGroup(view.buttonContainer, "R" + (i + 1), RouletteNumbers(3 - i, 12, 3), ButtonConnecter.GroupBetType.R1 + i);
         }
-        RouletteGroup(view.buttonContainer, "1-18", Numbers(1, 18, 1), ButtonConnecter.GroupBetType.FH);
-        RouletteGroup(view.buttonContainer, "19-36", Numbers(19, 18, 1), ButtonConnecter.GroupBetType.SH);
+        RouletteGroup(view.buttonContainer, "1-18", RouletteNumbers(1, 18, 1), ButtonConnecter.GroupBetType.FH);
+        RouletteGroup(view.buttonContainer, "19-36", RouletteNumbers(19, 18, 1), ButtonConnecter.GroupBetType.SH);
         RouletteGroup(view.buttonContainer, "RED", view.redButtonID, ButtonConnecter.GroupBetType.RED);
         RouletteGroup(view.buttonContainer, "BLACK", view.blackButtonID, ButtonConnecter.GroupBetType.BLACK);
-        RouletteGroup(view.buttonContainer, "ODD", Numbers(1, 18, 2), ButtonConnecter.GroupBetType.ODD);
-        RouletteGroup(view.buttonContainer, "EVEN", Numbers(2, 18, 2), ButtonConnecter.GroupBetType.EVEN);
+        RouletteGroup(view.buttonContainer, "ODD", RouletteNumbers(1, 18, 2), ButtonConnecter.GroupBetType.ODD);
+        RouletteGroup(view.buttonContainer, "EVEN", RouletteNumbers(2, 18, 2), ButtonConnecter.GroupBetType.EVEN);
         return view.gameObject;
     }
 
-    static Button PlayButton(string name, Transform parent)
+    static Button RoulettePlayButton(string name, Transform parent)
     {
         Button button = Btn(name, parent);
         button.gameObject.AddComponent<HandCursorButton>();
@@ -120,15 +122,15 @@ public static partial class GameScenes
     {
         WheelR1 wheel = Make<WheelR1>("Wheel", view.transform);
         SpinWheelRoulette spin = Make<SpinWheelRoulette>("Spinner", wheel.transform);
-        spin.prize = new List<int>(WheelOrder);
-        spin.placeHolders = new Transform[WheelOrder.Length];
-        spin.gameItemNumber = new int[WheelOrder.Length];
-        for (int i = 0; i < WheelOrder.Length; i++)
+        spin.prize = new List<int>(RouletteWheelOrder);
+        spin.placeHolders = new Transform[RouletteWheelOrder.Length];
+        spin.gameItemNumber = new int[RouletteWheelOrder.Length];
+        for (int i = 0; i < RouletteWheelOrder.Length; i++)
         {
-            double angle = Math.PI / 2 - i * 2 * Math.PI / WheelOrder.Length;
-            spin.placeHolders[i] = Make("Pocket" + WheelOrder[i], spin.transform).transform;
+            double angle = Math.PI / 2 - i * 2 * Math.PI / RouletteWheelOrder.Length;
+            spin.placeHolders[i] = Make("Pocket" + RouletteWheelOrder[i], spin.transform).transform;
             spin.placeHolders[i].localPosition = new Vector3((float)(100 * Math.Cos(angle)), (float)(100 * Math.Sin(angle)), 0f);
-            spin.gameItemNumber[WheelOrder[i]] = i;
+            spin.gameItemNumber[RouletteWheelOrder[i]] = i;
         }
         spin.randomTime = 3;
         spin.ballStartPos = Make("BallStart", wheel.transform).transform;
@@ -145,7 +147,7 @@ public static partial class GameScenes
     /// zeros), the streets (with the trios of the zeros), the corners, the five 0, 00, 1, 2, 3 and
     /// the six-lines. The table's rows are 1, 4 .. 34 at the bottom to 3, 6 .. 36 at the top.
     /// </summary>
-    static List<int[]> InsideGroups()
+    static List<int[]> RouletteInsideGroups()
     {
         List<int[]> groups = new List<int[]> { new[] { 0, 37 }, new[] { 0, 1 }, new[] { 0, 2 }, new[] { 37, 2 }, new[] { 37, 3 } };
         for (int n = 1; n <= 36; n++)
@@ -181,7 +183,7 @@ public static partial class GameScenes
         return groups;
     }
 
-    static string[] Numbers(int first, int count, int step)
+    static string[] RouletteNumbers(int first, int count, int step)
     {
         string[] numbers = new string[count];
         for (int i = 0; i < count; i++)

@@ -16,16 +16,16 @@ public static partial class MainScene
         InfoPanel panel = root.AddComponent<InfoPanel>();
         Transform p = root.transform;
 
-        panel.rulesBtn = GameScenes.Btn("Rules", p, panel.OnRulesPressed);
+        panel.rulesBtn = GameScenes.Btn("Rules", p, panel.OnRulesPressed, "Rules");
         GameScenes.Btn("PaySlip", p, () =>
         {
             panel.OnPayCheckPressed();
             GameController.Instance.SendPaySlipRequest();
-        });
-        panel.historyBtn = GameScenes.Btn("History", p, panel.OnInfoPressed);
-        panel.resultBtn = GameScenes.Btn("Results", p, panel.OnResultPressed);
-        panel.reportBtn = GameScenes.Btn("Report", p, panel.OnReportPressed);
-        GameScenes.Btn("Close", p, panel.OnCloseInfoDialog);
+        }, "Pay Slip");
+        panel.historyBtn = GameScenes.Btn("History", p, panel.OnInfoPressed, "History");
+        panel.resultBtn = GameScenes.Btn("Results", p, panel.OnResultPressed, "Results");
+        panel.reportBtn = GameScenes.Btn("Report", p, panel.OnReportPressed, "Report");
+        GameScenes.Btn("Close", p, panel.OnCloseInfoDialog, "Close");
         panel.blocker = GameScenes.Make("Blocker", p);
 
         // Rules art is not shipped: a blank page.
@@ -41,29 +41,29 @@ public static partial class MainScene
         panel.gameHistoryCont = ScrollList("Tickets", h);
         panel.gameHistoryloadingPanel = GameScenes.Label("Loading", h, "Loading...").gameObject;
         panel.infoMsg = GameScenes.Label("Message", h);
-        panel.claimButtonGH = GameScenes.Btn("Claim", h, panel.ClaimTicket);
-        panel.allClaimButtonGH = GameScenes.Btn("ClaimAll", h, panel.AllClaimTicket);
-        panel.cancelButtonGH = GameScenes.Btn("Cancel", h, panel.DeleteTicket);
-        panel.detailsButtonGH = GameScenes.Btn("Details", h, panel.DetailsPressed);
+        panel.claimButtonGH = GameScenes.Btn("Claim", h, panel.ClaimTicket, "Claim");
+        panel.allClaimButtonGH = GameScenes.Btn("ClaimAll", h, panel.AllClaimTicket, "Claim All");
+        panel.cancelButtonGH = GameScenes.Btn("Cancel", h, panel.DeleteTicket, "Cancel");
+        panel.detailsButtonGH = GameScenes.Btn("Details", h, panel.DetailsPressed, "Details");
         panel.detailsBtn = panel.detailsButtonGH;
-        GameScenes.Btn("Reprint", h, panel.PrintTicket);
-        GameScenes.Btn("All", h, panel.AllHistory);
-        panel.decreaseBtn = GameScenes.Btn("Prev", h);
-        panel.increaseBtn = GameScenes.Btn("Next", h);
+        GameScenes.Btn("Reprint", h, panel.PrintTicket, "Reprint");
+        GameScenes.Btn("All", h, panel.AllHistory, "All");
+        panel.decreaseBtn = GameScenes.Btn("Prev", h, null, "Prev");
+        panel.increaseBtn = GameScenes.Btn("Next", h, null, "Next");
         panel.pageNumberTxt = GameScenes.Label("Page", h);
         panel.gameHistory0 = DatePicker("From", h);
         panel.gameHistory1 = DatePicker("To", h);
-        panel.historyViewButton = GameScenes.Btn("View", h, () => panel.viewResultPressed(true));
+        panel.historyViewButton = GameScenes.Btn("View", h, () => panel.viewResultPressed(true), "View");
 
         panel.betDetailsTab = GameScenes.Make("BetDetails", p);
         panel.betDetailsConstant = ScrollList("Bets", panel.betDetailsTab.transform);
-        GameScenes.Btn("Close", panel.betDetailsTab.transform, () => panel.betDetailsTab.SetActive(false));
+        GameScenes.Btn("Close", panel.betDetailsTab.transform, () => panel.betDetailsTab.SetActive(false), "Close");
         panel.betDetailsTab.SetActive(false);
 
         panel.resultTab = GameScenes.Make("ResultTab", p);
         Transform r = panel.resultTab.transform;
         panel.resultCalendar = DatePicker("Calendar", r);
-        panel.resultViewBtn = GameScenes.Btn("View", r, () => panel.viewResultPressed(false));
+        panel.resultViewBtn = GameScenes.Btn("View", r, () => panel.viewResultPressed(false), "View");
         panel.resultCont = ScrollList("Results", r);
         panel.resultLoadingPanel = GameScenes.Label("Loading", r, "Loading...").gameObject;
 
@@ -71,7 +71,7 @@ public static partial class MainScene
         panel.reportPanel = report.gameObject;
         report.reportObject = GameScenes.Make("Sheet", report.transform);
         report.reportTxt = GameScenes.Label("Text", report.reportObject.transform);
-        GameScenes.Btn("Print", report.reportObject.transform, report.PrintReport);
+        GameScenes.Btn("Print", report.reportObject.transform, report.PrintReport, "Print");
         report.reportObject.SetActive(false);
 
         // Row templates: active themselves under an inactive holder, so their copies are active.
@@ -122,10 +122,10 @@ public static partial class MainScene
     {
         CalendarController calendar = GameScenes.Make<CalendarController>(name, parent);
         Transform popup = GameScenes.Make("Popup", calendar.transform).transform;
-        GameScenes.Btn("Prev", popup, () => calendar.ChangeDay(-1));
-        GameScenes.Btn("Next", popup, () => calendar.ChangeDay(1));
+        GameScenes.Btn("Prev", popup, () => calendar.ChangeDay(-1), "Prev");
+        GameScenes.Btn("Next", popup, () => calendar.ChangeDay(1), "Next");
         popup.gameObject.SetActive(false);
-        GameScenes.Btn("Open", calendar.transform, () => popup.gameObject.SetActive(true));
+        GameScenes.Btn("Open", calendar.transform, () => popup.gameObject.SetActive(true), "Open");
         calendar.dateTxt = GameScenes.Label("Date", calendar.transform);
         return calendar;
     }

@@ -1143,8 +1143,8 @@ public class PrinterJob : MonoBehaviour
     /// </summary>
     void pd_PrintPage(object sender, PrintPageEventArgs ev)
     {
-        // Mono draws printed text in points whatever the page unit, and images in the page unit,
-        // so both are laid out in points to keep the barcode in its gap.
+        // Mono prints text in points whatever the page unit but images in the page unit, so the
+        // page is laid out in points.
         ev.Graphics.PageUnit = GraphicsUnit.Point;
         float linesPerPage = 0;
         float yPos = 0;
@@ -1183,11 +1183,10 @@ public class PrinterJob : MonoBehaviour
         {
             case PrintType.BETSAVED:
             case PrintType.REPRINT:
-                // The image is drawn 70 units above the position after the last text line. That
+                // The image is drawn 60 points above the position after the last text line. That
                 // puts it over the five blank lines CreateFile inserts before the footer, so it
-                // sits between the bets and the ticket number. It is drawn at x = -10, slightly
-                // left of the page origin.
-                ev.Graphics.DrawImage(Image.FromStream(barcodeReader.BaseStream), -10f, yPos-70);
+                // sits between the bets and the ticket number, at the text's left margin.
+                ev.Graphics.DrawImage(Image.FromStream(barcodeReader.BaseStream), leftMargin, yPos-60);
                 break;
         }
     }

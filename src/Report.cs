@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using Galnevio;
 using SFSLitJson;
 using UnityEngine;
@@ -14,21 +13,26 @@ public class Report : MonoBehaviour
     public GameObject reportObject;
     public Text reportTxt;
 
+    WWW www;
+
+    /// <summary>
+    /// Asks for today's tickets; the tab is shown right after, and Update fills it when they come.
+    /// </summary>
     public void OnReportPressed()
     {
         string today = (DateTime.Today - new DateTime(1970, 1, 1)).TotalMilliseconds.ToString("####");
-        WWW www = new WWW("http://games.example/api/playerGamesNew.php?username=" + GameController.Instance.userName
+        www = new WWW("http://games.example/api/playerGamesNew.php?username=" + GameController.Instance.userName
             + "&game=" + SFSConnect.Instance.GetLastJoinedRoomName() + "&fromDate=" + today + "&toDate=" + today + "&offset=0");
-        StartCoroutine(LoadReport(www));
     }
 
-    IEnumerator LoadReport(WWW www)
+    void Update()
     {
-        while (!www.isDone)
+        if (www == null || !www.isDone)
         {
-            yield return null;
+            return;
         }
         JsonData tickets = JsonMapper.ToObject(www.text)["data"]["printer"];
+        www = null;
         int count = 0, played = 0, won = 0;
         for (int i = 0; i < tickets.Count; i++)
         {

@@ -10,9 +10,9 @@ using UnityEngine.UI;
 public class SpinWheelnew : MonoBehaviour
 {
     public int temp;
-    public int randomTime = 3;
-    public float[] spinTimes = { 5f, 6f, 7.6f };
-    float anglePerItem = 36f;
+    const int randomTime = 3;
+    const float anglePerItem = 36f;
+    static readonly float[] spinTimes = { 5f, 6f, 7.6f };
 
     public void startRotation(string value, int wheelIndex)
     {

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using GameServer;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -143,12 +144,17 @@ public class CardGameTests
             GameRoom room = c.Server.Room(game);
             Assert.True(c.RunUntil(() => room.SecondsLeft > 14, 30));
             c.Enter(game);
+            // With auto claim on, a win is paid into the balance when the round settles.
+            Assert.True(c.RunUntil(() => GameObject.Find("Header/AutoClaim").GetComponent<Toggle>().interactable));
+            c.Do("click Header/AutoClaim");
+            Assert.True(c.RunUntil(() => UIManager.Instance.AutoClaim));
             string drawn = room.NextResult;
             c.Do("click " + game + "/Chip100");
             c.Do("click " + game + "/Board/" + drawn);
             c.Do("click " + game + "/Bet");
             Assert.True(c.RunUntil(() => c.Text(game + "/Status").StartsWith("Bet Saved")));
             Assert.Equal("99900", c.Text(game + "/Balance"));
+            string round = c.Text(game + "/RoomID");
 
             string card = Card(game, drawn);
             Assert.True(c.RunUntil(() => GameObject.Find(game + "/Result") != null && c.Text(game + "/Result") == card, 40));
@@ -159,9 +165,9 @@ public class CardGameTests
             Assert.Equal(card, c.Text(game + "/History/H0"));
             int win = int.Parse(c.Text(game + "/Win"));
             Assert.True(win > 0);
-            Assert.True(c.RunUntil(() => c.Text(game + "/Balance") == (99900 + win).ToString(), 5));
+            Assert.Equal((99900 + win).ToString(), c.Text(game + "/Balance"));
+            Assert.NotEqual(round, c.Text(game + "/RoomID"));
             Assert.True(c.RunUntil(() => int.Parse(c.Text(game + "/Timer")) < 18, 5));
-            Assert.Equal("Place Your Bets", c.Text(game + "/Status"));
         }
     }
 

@@ -49,7 +49,7 @@ public sealed class Client : IDisposable
         try
         {
             MainScene.Build();
-            Expect(RunUntil(() => Interactable("Login/LoginButton")), "the login fields did not open");
+            Expect(RunUntil(() => SFSConnect.IsConnected && Interactable("Login/LoginButton")), "the login fields did not open");
         }
         catch (Exception)
         {

@@ -104,11 +104,11 @@ public class SessionTests
             c.Login("bob", "bob123");
             c.Do("click Header/Mute");
             Assert.Equal("Sound Off", c.Text("Header/Mute/Text"));
-            AudioManager.Instance.PlayEffects(AudioManager.Effects.LOGIN_SOUND);
-            Assert.False(GameObject.Find("LOGIN_SOUNDSound").GetComponent<AudioSource>().isPlaying);
+            AudioManager.Instance.PlayEffects(AudioManager.Effects.WIN_RT);
+            Assert.False(GameObject.Find("WIN_RTSound").GetComponent<AudioSource>().isPlaying);
 
             Restart();
-            Assert.True(c.RunUntil(() => Interactable("Login/LoginButton")));
+            Assert.True(c.RunUntil(() => SFSConnect.IsConnected && Interactable("Login/LoginButton")));
             Assert.Equal("bob", GameObject.Find("Login/NameInput").GetComponent<InputField>().text);
         }
     }

@@ -165,7 +165,7 @@ namespace Galnevio
                                 powerSpinMode = false;
                             }
                             UpdateSpinHistory(dt);
-                            // With auto claim on, the server has claimed this round's wins; their slips print.
+                            // Auto claim: the server has paid the round's wins; their slips print.
                             if (UIManager.Instance.AutoClaim)
                             {
                                 gameID = spinID;

@@ -1,0 +1,184 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using GameServer;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The roulette's jobs as a player runs them in RT1: entering, betting, submitting the slip and
+/// the result.
+/// </summary>
+[Collection("engine")]
+public class RouletteTests
+{
+    [Fact]
+    public void EnteringShowsTheTurningWheelTimerRoundBalanceAndColouredHistory()
+    {
+        using (Client c = new Client(12))
+        {
+            GameRoom room = c.Server.Room("RT1");
+            string drawn = room.NextResult;
+            long round = room.GameId;
+            Assert.True(c.RunUntil(() => room.GameId != round, 20));
+            c.Enter("RT1");
+            GameR view = UIManager.Instance.game.GetComponent<GameR>();
+            Assert.True(int.Parse(c.Text("RT1/Timer")) > 0);
+            Assert.Contains("RT", c.Text("RT1/RoomID"));
+            Assert.Equal("100000", c.Text("RT1/Balance"));
+            Assert.Equal(Shown(drawn), c.Text("RT1/History/H0/Number"));
+            Assert.Equal(Colour(view, drawn), GameObject.Find("RT1/History/H0/Number").GetComponent<Text>().color);
+            Assert.Equal("Pocket" + drawn, view.wheel.GetComponent<WheelR1>().ball.transform.parent.name);
+
+            Quaternion turn = view.spinWheelCtrl.transform.localRotation;
+            c.Run(0.5);
+            Assert.NotEqual(turn, view.spinWheelCtrl.transform.localRotation);
+        }
+    }
+
+    [Fact]
+    public void ChipsGoOnNumbersAndGroupsDoubleClearAndStopAtTheLimit()
+    {
+        using (Client c = new Client(120))
+        {
+            c.Enter("RT1");
+            c.Do("click RT1/Chips/Chip100");
+            c.Do("click RT1/Table/17");
+            c.Do("click RT1/Table/17");
+            c.Do("click RT1/Table/RED");
+            c.Do("click RT1/Table/0,00");
+            Assert.Equal("200", c.Text("RT1/Table/17/Value"));
+            Assert.Equal("100", c.Text("RT1/Table/RED/Value"));
+            Assert.Equal("100", c.Text("RT1/Table/0,00/Value"));
+            Assert.Equal("400", c.Text("RT1/InPlay"));
+            Assert.Equal("99600", c.Text("RT1/Balance"));
+
+            c.Do("click RT1/Double");
+            Assert.Equal("400", c.Text("RT1/Table/17/Value"));
+            Assert.Equal("200", c.Text("RT1/Table/RED/Value"));
+            Assert.Equal("800", c.Text("RT1/InPlay"));
+            Assert.Equal("99200", c.Text("RT1/Balance"));
+
+            // A number takes at most 5000.
+            c.Do("click RT1/Chips/Chip5000");
+            c.Do("click RT1/Table/17");
+            Assert.Equal("400", c.Text("RT1/Table/17/Value"));
+            Assert.Equal("99200", c.Text("RT1/Balance"));
+
+            c.Do("click RT1/Clear");
+            Assert.Equal(string.Empty, c.Text("RT1/Table/17/Value"));
+            Assert.Equal(string.Empty, c.Text("RT1/Table/RED/Value"));
+            Assert.Equal("0", c.Text("RT1/InPlay"));
+            Assert.Equal("100000", c.Text("RT1/Balance"));
+        }
+    }
+
+    [Fact]
+    public void TheSlipIsSavedPrintedWithItsGroupsAndBarcodeAndRepeats()
+    {
+        using (Client c = new Client(60))
+        {
+            c.Enter("RT1");
+            DateTime start = DateTime.Now;
+            c.Do("click RT1/Chips/Chip10");
+            c.Do("click RT1/Table/37");
+            c.Do("click RT1/Table/C1");
+            c.Do("click RT1/Table/R1");
+            c.Do("click RT1/Table/1,2");
+            c.Do("click RT1/Bet");
+            Assert.True(c.RunUntil(() => c.Text("RT1/Status").StartsWith("Bet Saved, Ticket ID: ")));
+            Assert.Equal(string.Empty, c.Text("RT1/Table/37/Value"));
+            string ticket = c.Text("RT1/Status").Substring("Bet Saved, Ticket ID: ".Length);
+
+            string pdf = null;
+            Assert.True(c.RunUntil(() => (pdf = Printed(ticket.Insert(ticket.Length / 2, "RT"), start)) != null, 30));
+            string[] lines = Run("pdftotext", "-layout " + pdf + " -").Split('\n').Select(l => string.Join(" ", l.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))).ToArray();
+            Assert.Contains("00 10", lines);
+            Assert.Contains("Column 1 10", lines);
+            Assert.Contains("Line 3 10", lines);
+            Assert.Contains("1,2 10", lines);
+            Assert.Contains("image", Run("pdfimages", "-list " + pdf));
+
+            string balance = c.Text("RT1/Balance");
+            c.Do("click RT1/Repeat");
+            Assert.Equal("10", c.Text("RT1/Table/37/Value"));
+            Assert.Equal("10", c.Text("RT1/Table/1,2/Value"));
+            Assert.Equal((int.Parse(balance) - 40).ToString(), c.Text("RT1/Balance"));
+        }
+    }
+
+    [Fact]
+    public void TheBallRunsToTheDrawnNumberShownInItsColourMarkedAndPaidAndTheNextRoundStarts()
+    {
+        using (Client c = new Client(30))
+        {
+            GameRoom room = c.Server.Room("RT1");
+            c.Enter("RT1");
+            Assert.True(c.RunUntil(() => int.Parse(c.Text("RT1/Timer")) > 15, 40));
+            GameR view = UIManager.Instance.game.GetComponent<GameR>();
+            BallR ball = view.wheel.GetComponent<WheelR1>().ball;
+            string drawn = room.NextResult;
+            // Wins are paid into the balance with auto claim on.
+            Toggle autoClaim = GameObject.Find("Header/AutoClaim").GetComponent<Toggle>();
+            Assert.True(c.RunUntil(() => autoClaim.interactable && !autoClaim.isOn, 5));
+            c.Do("click Header/AutoClaim");
+            Assert.True(c.RunUntil(() => autoClaim.interactable && autoClaim.isOn, 5));
+            c.Do("click RT1/Chips/Chip100");
+            c.Do("click RT1/Table/" + drawn);
+            c.Do("click RT1/Bet");
+            Assert.True(c.RunUntil(() => c.Text("RT1/Status").StartsWith("Bet Saved")));
+            Assert.Equal("99900", c.Text("RT1/Balance"));
+
+            Assert.True(c.RunUntil(() => ball.gameObject.activeInHierarchy && ball.enabled && ball.transform.parent == view.spinWheelCtrl.transform, 40));
+            Assert.True(c.RunUntil(() => !ball.enabled && ball.transform.parent.name == "Pocket" + drawn, 15));
+            Assert.True(c.RunUntil(() => view.Result.gameObject.activeInHierarchy && view.Result.text == Shown(drawn), 5));
+            Assert.Equal(Colour(view, drawn), view.Result.color);
+            Assert.True(UIManager.Instance.winMarker.activeSelf);
+            Assert.Equal(view.BetButtons[int.Parse(drawn)].transform.position, UIManager.Instance.winMarker.transform.position);
+            Assert.Equal("3600", c.Text("RT1/Win"));
+            Assert.Equal(Shown(drawn), c.Text("RT1/History/H0/Number"));
+            Assert.True(c.RunUntil(() => c.Text("RT1/Balance") == "103500", 5));
+            Assert.True(int.Parse(c.Text("RT1/Timer")) > 15);
+            Assert.Equal("Place Your Bets", c.Text("RT1/Status"));
+        }
+    }
+
+    static string Shown(string number)
+    {
+        return number == "37" ? "00" : number;
+    }
+
+    static Color Colour(GameR view, string number)
+    {
+        return view.redButtonID.Contains(number) ? Color.red : view.blackButtonID.Contains(number) ? Color.black : Color.green;
+    }
+
+    /// <summary>
+    /// The ticket printed (a PDF from cups-pdf in ~/PDF) since start whose footer is the ticket id.
+    /// </summary>
+    static string Printed(string footer, DateTime start)
+    {
+        string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF");
+        if (!Directory.Exists(folder))
+        {
+            return null;
+        }
+        return new DirectoryInfo(folder).GetFiles("*.pdf")
+            .Where(f => f.LastWriteTime >= start.AddSeconds(-1))
+            .Select(f => f.FullName)
+            .FirstOrDefault(f => Run("pdftotext", f + " -").Contains(footer));
+    }
+
+    static string Run(string program, string args)
+    {
+        ProcessStartInfo start = new ProcessStartInfo(program, args) { RedirectStandardOutput = true, UseShellExecute = false };
+        using (Process p = Process.Start(start))
+        {
+            string output = p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
+            return output;
+        }
+    }
+}

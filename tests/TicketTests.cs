@@ -1,0 +1,332 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using Galnevio;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Tickets as a player handles them in TC1, against the server stand-in, each slip read back
+/// from the PDF printer: the bet slip, the history, claim, claim all, cancel, reprint, the
+/// results, report and pay slip tabs, and auto claim.
+/// </summary>
+[Collection("engine")]
+public class TicketTests
+{
+    static readonly string PdfDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF");
+
+    [Fact]
+    public void ASubmittedSlipPrintsItsTicketWithTheBarcodeOfItsId()
+    {
+        using (Client c = Enter())
+        {
+            DateTime since = DateTime.Now;
+            int id = Bet(c, "5", "12");
+            string gameId = GameController.Instance.spinID;
+            string pdf = Printed(c, since, "Game ID : " + gameId).Single();
+            string text = PdfText(pdf);
+            foreach (string line in new[] { "Lucky Casino", "Agent : alice", "Game Name : Triple Chance timer", "Total Point : 4" })
+            {
+                Assert.Contains(line, text);
+            }
+            Assert.Matches(@"Draw Time : \d\d:\d\d:\d\d", text);
+            Assert.Matches(@"Ticket Time : \d{4}-\d\d-\d\d \d\d:\d\d:\d\d", text);
+            Assert.Matches(@"Item\s+point\s+Item\s+point\s+Item\s+point\s+5\s+2\s+12\s+2", text);
+            Assert.Contains(id.ToString().Insert(2, "TC"), text);
+            Assert.Equal(id.ToString(), Barcode(pdf));
+        }
+    }
+
+    [Fact]
+    public void HistoryListsTodaysTicketsWithTheirBetsAndPages()
+    {
+        using (Client c = Enter())
+        {
+            int id = Bet(c, "5", "12");
+            OpenHistory(c);
+            string row = id + "H";
+            Assert.Equal(id.ToString(), c.Text(row + "/TicketIDTxt/Text"));
+            Assert.Equal("4", c.Text(row + "/BetTxt/Text"));
+            Assert.Equal(GameController.Instance.spinID, c.Text(row + "/GameIdTxt/Text"));
+            c.Do("click " + row);
+            c.Do("click InfoPanel/HistoryTab/Details");
+            c.Run(0.1);
+            Assert.Equal("Single : 5", c.Text("InfoPanel/BetDetails/Bets/Viewport/Content/5D/Seat/Text"));
+            Assert.Equal("Double : 12", c.Text("InfoPanel/BetDetails/Bets/Viewport/Content/12D/Seat/Text"));
+            Assert.False(Interactable("InfoPanel/HistoryTab/Next"));
+
+            // Past 200 tickets a second page opens; these slips are not printed.
+            UIManager.Instance.Print = false;
+            for (int i = 0; i < 200; i++)
+            {
+                c.Do("click 5");
+                c.Do("click TC1/Bet");
+            }
+            Assert.True(c.RunUntil(() => GameController.Instance.ticketID == (id + 200).ToString()));
+            OpenHistory(c);
+            Assert.True(Interactable("InfoPanel/HistoryTab/Next"));
+            c.Do("click InfoPanel/HistoryTab/Next");
+            Assert.True(c.RunUntil(() => c.Text("InfoPanel/HistoryTab/Page") == "2"));
+            Assert.True(Interactable("InfoPanel/HistoryTab/Prev") && !Interactable("InfoPanel/HistoryTab/Next"));
+            Assert.NotNull(GameObject.Find((id + 100) + "H"));
+            Assert.Null(GameObject.Find((id + 101) + "H"));
+        }
+    }
+
+    [Fact]
+    public void AWinningTicketIsClaimedOnceAfterItsRoundWithItsSlip()
+    {
+        using (Client c = Enter())
+        {
+            int id = Bet(c, WinningSeat(c));
+            OpenHistory(c);
+            c.Do("click " + id + "H");
+            c.Do("click InfoPanel/HistoryTab/Claim");
+            Assert.Equal("Last Spin Can't Be Claimed", c.Text("TC1/Status"));
+
+            NextRound(c);
+            DateTime since = DateTime.Now;
+            int balance = GameController.Instance.balance;
+            OpenHistory(c);
+            c.Do("click " + id + "H");
+            c.Do("click InfoPanel/HistoryTab/Claim");
+            c.Do("click " + id + "H");
+            c.Do("click InfoPanel/HistoryTab/Claim");
+            Assert.True(c.RunUntil(() => c.Text("TC1/Status") == "Ticket Already Claimed"));
+            Assert.Equal((balance + 18).ToString(), c.Text("Header/Balance"));
+            string slip = PdfText(Printed(c, since, "TICKET ID: " + id).Single());
+            Assert.Contains("CLAIM TICKET", slip);
+            Assert.Contains("Claim Points : 18", slip);
+        }
+    }
+
+    [Fact]
+    public void ClaimAllClaimsEveryWinAndPrintsEachSlip()
+    {
+        using (Client c = Enter())
+        {
+            string seat = WinningSeat(c);
+            int first = Bet(c, seat);
+            int second = Bet(c, seat, seat);
+            NextRound(c);
+            DateTime since = DateTime.Now;
+            int balance = GameController.Instance.balance;
+            OpenHistory(c);
+            c.Do("click InfoPanel/HistoryTab/ClaimAll");
+            Assert.True(c.RunUntil(() => c.Text("Header/Balance") == (balance + 54).ToString()));
+            Assert.Equal("Win Added", c.Text("TC1/Status"));
+            Assert.Contains("Claim Points : 18", PdfText(Printed(c, since, "TICKET ID: " + first).Single()));
+            Assert.Contains("Claim Points : 36", PdfText(Printed(c, since, "TICKET ID: " + second).Single()));
+        }
+    }
+
+    [Fact]
+    public void CancellingATicketOfTheOpenRoundRefundsItAndPrintsItsSlip()
+    {
+        using (Client c = Enter())
+        {
+            int first = Bet(c, "5", "12");
+            int second = Bet(c, "7");
+            int balance = GameController.Instance.balance;
+            DateTime since = DateTime.Now;
+            OpenHistory(c);
+            c.Do("click " + first + "H");
+            c.Do("click InfoPanel/HistoryTab/Cancel");
+            Assert.True(c.RunUntil(() => c.Text("TC1/Status") == "Ticket Canceled"));
+            Assert.Equal((balance + 4).ToString(), c.Text("Header/Balance"));
+            string slip = PdfText(Printed(c, since, "CANCEL TICKET").Single());
+            Assert.Contains("Ticket ID: " + first, slip);
+            Assert.Contains("Total Point : 4", slip);
+
+            NextRound(c);
+            balance = GameController.Instance.balance;
+            OpenHistory(c);
+            c.Do("click " + second + "H");
+            c.Do("click InfoPanel/HistoryTab/Cancel");
+            c.Run(1);
+            Assert.Equal("Ticket Cancel Failed", c.Text("TC1/Status"));
+            Assert.Equal(balance.ToString(), c.Text("Header/Balance"));
+        }
+    }
+
+    [Fact]
+    public void TheTabsReprintShowResultsReportAndPaySlipAndShowTheRules()
+    {
+        using (Client c = Enter())
+        {
+            DateTime since = DateTime.Now;
+            int id = Bet(c, "3", "12");
+            string result = c.Server.Room("TC1").NextResult;
+            OpenHistory(c);
+            c.Do("click " + id + "H");
+            c.Do("click InfoPanel/HistoryTab/Reprint");
+            Assert.Equal("Ticket Reprinted Successfully", c.Text("TC1/Status"));
+            Assert.Equal(2, Printed(c, since, "Game ID : " + GameController.Instance.spinID, 2).Count);
+
+            c.Do("click InfoPanel/PaySlip");
+            Assert.True(c.RunUntil(() => GameObject.Find("InfoPanel/PaySlipTab/Double/Viewport/Content/PaySlipRow(Clone)/PrizeTxt") != null));
+            Assert.Equal("180", c.Text("InfoPanel/PaySlipTab/Double/Viewport/Content/PaySlipRow(Clone)/PrizeTxt"));
+            Assert.Equal("18", c.Text("InfoPanel/PaySlipTab/Single/Viewport/Content/PaySlipRow(Clone)/PrizeTxt"));
+
+            c.Do("click InfoPanel/Report");
+            Assert.True(c.RunUntil(() => GameObject.Find("InfoPanel/ReportPanel/Sheet/Print") != null));
+            Assert.Contains("Play Points : 4", c.Text("InfoPanel/ReportPanel/Sheet/Text"));
+            c.Do("click InfoPanel/ReportPanel/Sheet/Print");
+            Assert.Contains("Tickets : 1", PdfText(Printed(c, since, "REPORT").Single()));
+
+            c.Do("click InfoPanel/Rules");
+            Assert.True(GameObject.Find("InfoPanel/RulesTab") != null && GameObject.Find("InfoPanel/ReportPanel") == null);
+
+            NextRound(c);
+            OpenHistory(c);
+            c.Do("click InfoPanel/Results");
+            Assert.True(c.RunUntil(() => GameObject.Find("0R/result/Text") != null));
+            Assert.Equal(result + " - 1 X", c.Text("0R/result/Text"));
+            c.Do("click InfoPanel/ResultTab/Calendar/Open");
+            c.Do("click InfoPanel/ResultTab/Calendar/Popup/Prev");
+            c.Do("click InfoPanel/ResultTab/View");
+            Assert.Equal(DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd"), c.Text("InfoPanel/ResultTab/Calendar/Date"));
+            Assert.True(c.RunUntil(() => GameObject.Find("0R") == null && Interactable("InfoPanel/ResultTab/View")));
+        }
+    }
+
+    [Fact]
+    public void AutoClaimOnPrintsTheRoundsWinningSlipsAndOffLeavesThem()
+    {
+        using (Client c = Enter())
+        {
+            Assert.True(c.RunUntil(() => GameObject.Find("Header/AutoClaim").GetComponent<Toggle>().interactable));
+            c.Do("click Header/AutoClaim");
+            Assert.True(c.RunUntil(() => UIManager.Instance.AutoClaim));
+            DateTime since = DateTime.Now;
+            int balance = GameController.Instance.balance;
+            int id = Bet(c, WinningSeat(c));
+            NextRound(c);
+            Assert.Contains("Claim Points : 18", PdfText(Printed(c, since, "TICKET ID: " + id).Single()));
+            Assert.True(c.RunUntil(() => c.Text("Header/Balance") == (balance + 16).ToString()));
+
+            c.Do("click Header/AutoClaim");
+            Assert.True(c.RunUntil(() => !UIManager.Instance.AutoClaim));
+            id = Bet(c, WinningSeat(c));
+            NextRound(c);
+            Assert.Empty(Printed(c, since, "TICKET ID: " + id, 1, 3));
+        }
+    }
+
+    [Fact]
+    public void TheRouletteResultsTabLoadsTodaysResults()
+    {
+        using (Client c = new Client(roundSeconds: 10))
+        {
+            c.Enter("RT1");
+            string result = c.Server.Room("RT1").NextResult;
+            NextRound(c);
+            c.Do("click RT1/Info");
+            c.Do("click InfoPanel/Results");
+            Assert.True(c.RunUntil(() => GameObject.Find("0R/result/Text") != null));
+            Assert.StartsWith((result == "37" ? "00" : result) + " - ", c.Text("0R/result/Text"));
+        }
+    }
+
+    static Client Enter()
+    {
+        // Slips of earlier tests are all out before this one's are looked for.
+        while (Run("lpstat", "-o") != string.Empty)
+        {
+        }
+        Client c = new Client(roundSeconds: 10);
+        c.Enter("TC1");
+        return c;
+    }
+
+    /// <summary>
+    /// Stakes a chip on each seat while bets are open, sends the slip and returns its ticket id.
+    /// </summary>
+    static int Bet(Client c, params string[] seats)
+    {
+        Assert.True(c.RunUntil(() => c.Server.Room("TC1").SecondsLeft > 6));
+        string before = GameController.Instance.ticketID;
+        foreach (string seat in seats)
+        {
+            c.Do("click " + seat);
+        }
+        c.Do("click TC1/Bet");
+        Assert.True(c.RunUntil(() => GameController.Instance.ticketID != before));
+        return int.Parse(GameController.Instance.ticketID);
+    }
+
+    static string WinningSeat(Client c)
+    {
+        string result = c.Server.Room("TC1").NextResult;
+        return result.Substring(result.Length - 1);
+    }
+
+    static void NextRound(Client c)
+    {
+        string round = GameController.Instance.spinID;
+        Assert.True(c.RunUntil(() => GameController.Instance.spinID != round && c.Server.Room(UIManager.Instance.game.name).SecondsLeft > 6));
+    }
+
+    static void OpenHistory(Client c)
+    {
+        c.Do("click TC1/Info");
+        Assert.True(c.RunUntil(() => !GameObject.Find("InfoPanel/HistoryTab/Loading")));
+        c.Do("click InfoPanel/HistoryTab/All");
+    }
+
+    static bool Interactable(string path)
+    {
+        return GameObject.Find(path).GetComponent<Button>().interactable;
+    }
+
+    /// <summary>
+    /// The PDFs printed since then that hold the text, waiting a while for the printer to make
+    /// that many.
+    /// </summary>
+    static List<string> Printed(Client c, DateTime since, string text, int count = 1, double seconds = 30)
+    {
+        Directory.CreateDirectory(PdfDir);
+        Stopwatch clock = Stopwatch.StartNew();
+        while (true)
+        {
+            c.Run(0.3);
+            List<string> found = Directory.GetFiles(PdfDir, "*.pdf").Where(f => File.GetLastWriteTime(f) >= since && PdfText(f).Contains(text)).ToList();
+            if (found.Count >= count || clock.Elapsed.TotalSeconds > seconds)
+            {
+                return found;
+            }
+        }
+    }
+
+    static string PdfText(string pdf)
+    {
+        return Run("pdftotext", "-layout \"" + pdf + "\" -");
+    }
+
+    static string Barcode(string pdf)
+    {
+        string png = Path.GetTempFileName();
+        Run("pdftoppm", "-png -r 150 -singlefile \"" + pdf + "\" \"" + png + "\"");
+        using (Bitmap page = new Bitmap(png + ".png"))
+        {
+            ZXing.BarcodeReader reader = new ZXing.BarcodeReader();
+            reader.Options.TryHarder = true;
+            return reader.Decode(page).Text;
+        }
+    }
+
+    static string Run(string program, string arguments)
+    {
+        ProcessStartInfo start = new ProcessStartInfo(program, arguments) { UseShellExecute = false, RedirectStandardOutput = true };
+        using (Process p = Process.Start(start))
+        {
+            string output = p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
+            return output;
+        }
+    }
+}
