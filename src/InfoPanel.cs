@@ -442,7 +442,6 @@ public class InfoPanel : MonoBehaviour
                 getGameHistoryURL = getGameHistoryURL1 + "&game=TC1&fromDate=" + fromDate + "&toDate=" + toDate + "&time=" + curDate + "&offset=" + currentOffset;
                 Debug.Log(getGameHistoryURL);
                 WWW wwwData = new WWW(getGameHistoryURL);
-                gameObject.SetActive(true);
                 StartCoroutine(loadData(wwwData));
                 historyBtn.GetComponent<Image>().sprite = pressedSprite;
                 reportBtn.GetComponent<Image>().sprite = normalSprite; rulesBtn.GetComponent<Image>().sprite = normalSprite; resultBtn.GetComponent<Image>().sprite = normalSprite;

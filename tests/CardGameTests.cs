@@ -1,6 +1,4 @@
 using System;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
 using GameServer;
 using UnityEngine;
@@ -119,11 +117,11 @@ public class CardGameTests
 
             string footer = ticket.Insert(ticket.Length / 2, game.Substring(0, 2));
             string pdf = null;
-            Assert.True(c.RunUntil(() => (pdf = Printed(footer, start)) != null, 30));
-            string text = Run("pdftotext", pdf + " -");
+            Assert.True(c.RunUntil(() => (pdf = Client.Printed(footer, start)) != null, 30));
+            string text = Client.Run("pdftotext", pdf + " -");
             Assert.Contains(Card(game, "00"), text);
             Assert.Contains(game == "JJ1" ? "KD" : game == "SC1" ? "KD" : "DK", text);
-            Assert.Contains("image", Run("pdfimages", "-list " + pdf));
+            Assert.Contains("image", Client.Run("pdfimages", "-list " + pdf));
 
             string balance = c.Text(game + "/Balance");
             c.Do("click " + game + "/Repeat");
@@ -183,32 +181,5 @@ public class CardGameTests
             return suits[key[0] - '0'] + ranks[int.Parse(key.Substring(1))];
         }
         return (game == "JJ1" ? "JQK" : "AJQK")[key[0] - '0'] + suits[key[1] - '0'];
-    }
-
-    /// <summary>
-    /// The ticket printed (a PDF from cups-pdf in ~/PDF) since start whose footer is the ticket id.
-    /// </summary>
-    static string Printed(string footer, DateTime start)
-    {
-        string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF");
-        if (!Directory.Exists(folder))
-        {
-            return null;
-        }
-        return new DirectoryInfo(folder).GetFiles("*.pdf")
-            .Where(f => f.LastWriteTime >= start.AddSeconds(-1))
-            .Select(f => f.FullName)
-            .FirstOrDefault(f => Run("pdftotext", f + " -").Contains(footer));
-    }
-
-    static string Run(string program, string args)
-    {
-        ProcessStartInfo start = new ProcessStartInfo(program, args) { RedirectStandardOutput = true, UseShellExecute = false };
-        using (Process p = Process.Start(start))
-        {
-            string output = p.StandardOutput.ReadToEnd();
-            p.WaitForExit();
-            return output;
-        }
     }
 }

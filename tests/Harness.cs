@@ -1,5 +1,7 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -23,7 +25,7 @@ public class EngineCollection
 /// </summary>
 public sealed class Client : IDisposable
 {
-    static int nextHost = 2 + System.Diagnostics.Process.GetCurrentProcess().Id % 100;
+    static int nextHost = 2 + Process.GetCurrentProcess().Id % 100;
 
     public GameServer.Server Server;
     public StringWriter Screen;
@@ -156,5 +158,32 @@ public sealed class Client : IDisposable
             }
         }
         throw new InvalidOperationException("no free loopback address for port 9946");
+    }
+
+    /// <summary>
+    /// The ticket printed (a PDF from cups-pdf in ~/PDF) since start whose footer is the ticket id.
+    /// </summary>
+    public static string Printed(string footer, DateTime start)
+    {
+        string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF");
+        if (!Directory.Exists(folder))
+        {
+            return null;
+        }
+        return new DirectoryInfo(folder).GetFiles("*.pdf")
+            .Where(f => f.LastWriteTime >= start.AddSeconds(-1))
+            .Select(f => f.FullName)
+            .FirstOrDefault(f => Run("pdftotext", f + " -").Contains(footer));
+    }
+
+    public static string Run(string program, string args)
+    {
+        ProcessStartInfo start = new ProcessStartInfo(program, args) { RedirectStandardOutput = true, UseShellExecute = false };
+        using (Process p = Process.Start(start))
+        {
+            string output = p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
+            return output;
+        }
     }
 }

@@ -1,6 +1,4 @@
 using System;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
 using GameServer;
 using UnityEngine;
@@ -152,9 +150,9 @@ public class NumberGameTests
             Assert.Equal("99990", c.Text(game + "/Balance"));
 
             string pdf = null;
-            Assert.True(c.RunUntil(() => (pdf = Printed(ticket.Insert(ticket.Length / 2, tag), start)) != null, 30));
-            Assert.Contains(seat.Substring(seat.Length - 2).TrimStart('/'), Run("pdftotext", pdf + " -"));
-            Assert.Contains("image", Run("pdfimages", "-list " + pdf));
+            Assert.True(c.RunUntil(() => (pdf = Client.Printed(ticket.Insert(ticket.Length / 2, tag), start)) != null, 30));
+            Assert.Contains(seat.Substring(seat.Length - 2).TrimStart('/'), Client.Run("pdftotext", pdf + " -"));
+            Assert.Contains("image", Client.Run("pdfimages", "-list " + pdf));
 
             c.Do("click " + game + "/Repeat");
             Assert.Equal("10", c.Text(game + "/" + seat + "/Text"));
@@ -251,32 +249,5 @@ public class NumberGameTests
     {
         GameObject found = GameObject.Find(path);
         return found == null ? null : found.GetComponent<Text>().text;
-    }
-
-    /// <summary>
-    /// The ticket printed (a PDF from cups-pdf in ~/PDF) since start whose footer is the ticket id.
-    /// </summary>
-    static string Printed(string footer, DateTime start)
-    {
-        string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF");
-        if (!Directory.Exists(folder))
-        {
-            return null;
-        }
-        return new DirectoryInfo(folder).GetFiles("*.pdf")
-            .Where(f => f.LastWriteTime >= start.AddSeconds(-1))
-            .Select(f => f.FullName)
-            .FirstOrDefault(f => Run("pdftotext", f + " -").Contains(footer));
-    }
-
-    static string Run(string program, string args)
-    {
-        ProcessStartInfo start = new ProcessStartInfo(program, args) { RedirectStandardOutput = true, UseShellExecute = false };
-        using (Process p = Process.Start(start))
-        {
-            string output = p.StandardOutput.ReadToEnd();
-            p.WaitForExit();
-            return output;
-        }
     }
 }

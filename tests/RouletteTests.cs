@@ -1,6 +1,4 @@
 using System;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
 using GameServer;
 using UnityEngine;
@@ -93,13 +91,13 @@ public class RouletteTests
             string ticket = c.Text("RT1/Status").Substring("Bet Saved, Ticket ID: ".Length);
 
             string pdf = null;
-            Assert.True(c.RunUntil(() => (pdf = Printed(ticket.Insert(ticket.Length / 2, "RT"), start)) != null, 30));
-            string[] lines = Run("pdftotext", "-layout " + pdf + " -").Split('\n').Select(l => string.Join(" ", l.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))).ToArray();
+            Assert.True(c.RunUntil(() => (pdf = Client.Printed(ticket.Insert(ticket.Length / 2, "RT"), start)) != null, 30));
+            string[] lines = Client.Run("pdftotext", "-layout " + pdf + " -").Split('\n').Select(l => string.Join(" ", l.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))).ToArray();
             Assert.Contains("00 10", lines);
             Assert.Contains("Column 1 10", lines);
             Assert.Contains("Line 3 10", lines);
             Assert.Contains("1,2 10", lines);
-            Assert.Contains("image", Run("pdfimages", "-list " + pdf));
+            Assert.Contains("image", Client.Run("pdfimages", "-list " + pdf));
 
             string balance = c.Text("RT1/Balance");
             c.Do("click RT1/Repeat");
@@ -153,32 +151,5 @@ public class RouletteTests
     static Color Colour(GameR view, string number)
     {
         return view.redButtonID.Contains(number) ? Color.red : view.blackButtonID.Contains(number) ? Color.black : Color.green;
-    }
-
-    /// <summary>
-    /// The ticket printed (a PDF from cups-pdf in ~/PDF) since start whose footer is the ticket id.
-    /// </summary>
-    static string Printed(string footer, DateTime start)
-    {
-        string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF");
-        if (!Directory.Exists(folder))
-        {
-            return null;
-        }
-        return new DirectoryInfo(folder).GetFiles("*.pdf")
-            .Where(f => f.LastWriteTime >= start.AddSeconds(-1))
-            .Select(f => f.FullName)
-            .FirstOrDefault(f => Run("pdftotext", f + " -").Contains(footer));
-    }
-
-    static string Run(string program, string args)
-    {
-        ProcessStartInfo start = new ProcessStartInfo(program, args) { RedirectStandardOutput = true, UseShellExecute = false };
-        using (Process p = Process.Start(start))
-        {
-            string output = p.StandardOutput.ReadToEnd();
-            p.WaitForExit();
-            return output;
-        }
     }
 }

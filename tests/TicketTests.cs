@@ -235,7 +235,7 @@ public class TicketTests
     static Client Enter()
     {
         // Slips of earlier tests are all out before this one's are looked for.
-        while (Run("lpstat", "-o") != string.Empty)
+        while (Client.Run("lpstat", "-o") != string.Empty)
         {
         }
         Client c = new Client(roundSeconds: 10);
@@ -304,29 +304,18 @@ public class TicketTests
 
     static string PdfText(string pdf)
     {
-        return Run("pdftotext", "-layout \"" + pdf + "\" -");
+        return Client.Run("pdftotext", "-layout \"" + pdf + "\" -");
     }
 
     static string Barcode(string pdf)
     {
         string png = Path.GetTempFileName();
-        Run("pdftoppm", "-png -r 150 -singlefile \"" + pdf + "\" \"" + png + "\"");
+        Client.Run("pdftoppm", "-png -r 150 -singlefile \"" + pdf + "\" \"" + png + "\"");
         using (Bitmap page = new Bitmap(png + ".png"))
         {
             ZXing.BarcodeReader reader = new ZXing.BarcodeReader();
             reader.Options.TryHarder = true;
             return reader.Decode(page).Text;
-        }
-    }
-
-    static string Run(string program, string arguments)
-    {
-        ProcessStartInfo start = new ProcessStartInfo(program, arguments) { UseShellExecute = false, RedirectStandardOutput = true };
-        using (Process p = Process.Start(start))
-        {
-            string output = p.StandardOutput.ReadToEnd();
-            p.WaitForExit();
-            return output;
         }
     }
 }

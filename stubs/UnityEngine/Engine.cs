@@ -200,7 +200,7 @@ namespace UnityEngine
             }
         }
 
-        // The renderer: each Text changed since it was last shown, on an active object.
+        // The renderer: each Text changed, or come back into view, since it was last shown, on an active object.
         static void Render()
         {
             foreach (Text t in changed.ToArray())

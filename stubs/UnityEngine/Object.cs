@@ -296,6 +296,10 @@ namespace UnityEngine
                 {
                     mb.Enliven();
                 }
+                foreach (UI.Text text in go.components.OfType<UI.Text>())
+                {
+                    text.Revealed();
+                }
             }
         }
 

@@ -147,6 +147,13 @@ namespace UnityEngine.UI
             }
         }
 
+        // Shown again when its object comes back into view.
+        internal void Revealed()
+        {
+            shown = null;
+            Cloned();
+        }
+
         void Changed()
         {
             if (!Engine.changed.Contains(this))
