@@ -13,6 +13,7 @@ public static class Constants
     public const string MAX_LIMIT_REACHED = "Max Limit Reached";
     public const string MIN_BET = "Minimum Bet";
     public const string NO_MORE_BETS = "No More Bets";
+    public const string NOT_ENOUGH_COINS = "Not enough coins";
     public const string NO_RESULT = "No Result";
     public const string PLACE_YOUR_BETS = "Place Your Bets";
     public const string PLEASE_MAKE_BET = "Please Make A Bet";

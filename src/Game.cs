@@ -13,7 +13,6 @@ using UnityEngine.UI;
 /// </summary>
 public class Game : MonoBehaviour, GameCentre
 {
-    const string NotEnoughCoins = "Not enough coins";
     /// <summary>
     /// Seats a random pick covers in one section.
     /// </summary>
@@ -174,7 +173,7 @@ public class Game : MonoBehaviour, GameCentre
         }
         else if (e is NotEnoughCoinsException)
         {
-            UpdateStatusMsg(NotEnoughCoins);
+            UpdateStatusMsg(Constants.NOT_ENOUGH_COINS);
         }
     }
 

@@ -13,7 +13,6 @@ using UnityEngine.UI;
 /// </summary>
 public class GameCards : MonoBehaviour, GameCentre
 {
-    const string NotEnoughCoins = "Not enough coins";
 
     public static readonly string[] Suits = { "H", "S", "D", "C" };
 
@@ -215,7 +214,7 @@ public class GameCards : MonoBehaviour, GameCentre
         }
         else if (e is NotEnoughCoinsException)
         {
-            UpdateStatusMsg(NotEnoughCoins);
+            UpdateStatusMsg(Constants.NOT_ENOUGH_COINS);
             Blink();
         }
     }

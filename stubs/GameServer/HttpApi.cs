@@ -33,29 +33,12 @@ namespace GameServer
 
         public void Start()
         {
-            Server.Background(AcceptLoop, "http accept");
+            Server.Background(() => Server.AcceptEach(listener, client => Server.Background(() => Serve(client), "http request")), "http accept");
         }
 
         public void Stop()
         {
             listener.Stop();
-        }
-
-        private void AcceptLoop()
-        {
-            while (true)
-            {
-                TcpClient client;
-                try
-                {
-                    client = listener.AcceptTcpClient();
-                }
-                catch (Exception)
-                {
-                    return;     // the listener was stopped
-                }
-                Server.Background(() => Serve(client), "http request");
-            }
         }
 
         private void Serve(TcpClient client)

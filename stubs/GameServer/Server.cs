@@ -105,7 +105,7 @@ namespace GameServer
                     room.StartRound(DateTime.UtcNow);
                 }
             }
-            Background(AcceptLoop, "sfs accept");
+            Background(() => AcceptEach(sfsListener, Accept), "sfs accept");
             http.Start();
             clock = Background(ClockLoop, "round clock");
         }
@@ -163,26 +163,32 @@ namespace GameServer
             return t;
         }
 
-        private void AcceptLoop()
+        // Hands each connection on until the listener is stopped.
+        internal static void AcceptEach(TcpListener listener, Action<TcpClient> serve)
         {
-            while (running)
+            while (true)
             {
                 TcpClient client;
                 try
                 {
-                    client = sfsListener.AcceptTcpClient();
+                    client = listener.AcceptTcpClient();
                 }
                 catch (Exception)
                 {
                     return;     // the listener was stopped
                 }
-                Session session = new Session(this, client);
-                lock (Sync)
-                {
-                    Sessions.Add(session);
-                }
-                Background(session.Run, "sfs session");
+                serve(client);
             }
+        }
+
+        private void Accept(TcpClient client)
+        {
+            Session session = new Session(this, client);
+            lock (Sync)
+            {
+                Sessions.Add(session);
+            }
+            Background(session.Run, "sfs session");
         }
 
         // Every game room runs its rounds on the real clock.
