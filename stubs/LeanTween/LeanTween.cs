@@ -8,11 +8,8 @@ using UnityEngine;
 
 public enum LeanTweenType
 {
-    notUsed,
-    linear,
     animationCurve,
-    once,
-    clamp
+    once
 }
 
 public class LTDescr

@@ -1,6 +1,6 @@
 // Stand-in for the SmartFox client library's data containers (Sfs2X.Entities.Data), written
 // from the callers in src/ and the game server stand-in. Holds typed values only: INT, LONG,
-// FLOAT, DOUBLE, BOOL, TEXT, UTF_STRING, SFS_OBJECT, SFS_ARRAY (and NULL for a null string
+// FLOAT, BOOL, TEXT, UTF_STRING, SFS_OBJECT, SFS_ARRAY (and NULL for a null string
 // or container). Arrays take objects only (AddSFSObject). Left out: the other value types
 // (bytes, shorts, arrays of scalars, classes), element getters by index, JSON and dump conversions.
 using System;
@@ -17,7 +17,6 @@ namespace Sfs2X.Entities.Data
         INT = 2,
         LONG = 3,
         FLOAT = 4,
-        DOUBLE = 5,
         UTF_STRING = 6,
         TEXT = 7,
         SFS_ARRAY = 8,
@@ -68,14 +67,11 @@ namespace Sfs2X.Entities.Data
     {
         bool ContainsKey(string key);
         string[] GetKeys();
-        int Size();
-        int Count { get; }
 
         void PutBool(string key, bool val);
         void PutInt(string key, int val);
         void PutLong(string key, long val);
         void PutFloat(string key, float val);
-        void PutDouble(string key, double val);
         void PutUtfString(string key, string val);
         void PutText(string key, string val);
         void PutSFSArray(string key, ISFSArray val);
@@ -85,8 +81,6 @@ namespace Sfs2X.Entities.Data
         int GetInt(string key);
         long GetLong(string key);
         float GetFloat(string key);
-        double GetDouble(string key);
-        string GetUtfString(string key);
         string GetText(string key);
         ISFSArray GetSFSArray(string key);
         ISFSObject GetSFSObject(string key);
@@ -94,7 +88,6 @@ namespace Sfs2X.Entities.Data
 
     public interface ISFSArray : IEnumerable
     {
-        int Size();
         int Count { get; }
         void AddSFSObject(ISFSObject val);
     }
@@ -104,11 +97,6 @@ namespace Sfs2X.Entities.Data
     {
         private readonly Dictionary<string, SFSDataWrapper> values = new Dictionary<string, SFSDataWrapper>();
         private readonly List<string> keys = new List<string>();
-
-        public int Count
-        {
-            get { return keys.Count; }
-        }
 
         public int Size()
         {
@@ -165,11 +153,6 @@ namespace Sfs2X.Entities.Data
             Put(key, new SFSDataWrapper(SFSDataType.FLOAT, val));
         }
 
-        public void PutDouble(string key, double val)
-        {
-            Put(key, new SFSDataWrapper(SFSDataType.DOUBLE, val));
-        }
-
         public void PutUtfString(string key, string val)
         {
             Put(key, new SFSDataWrapper(SFSDataType.UTF_STRING, val));
@@ -208,16 +191,6 @@ namespace Sfs2X.Entities.Data
         public float GetFloat(string key)
         {
             return GetData(key).As<float>(SFSDataType.FLOAT);
-        }
-
-        public double GetDouble(string key)
-        {
-            return GetData(key).As<double>(SFSDataType.DOUBLE);
-        }
-
-        public string GetUtfString(string key)
-        {
-            return GetData(key).AsString();
         }
 
         public string GetText(string key)

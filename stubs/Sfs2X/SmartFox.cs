@@ -425,7 +425,7 @@ namespace Sfs2X.Util
         /// <summary>Logs the traffic to standard error.</summary>
         public bool Debug { get; set; }
         /// <summary>Not supported: the stand-in always uses the plain socket.</summary>
-        public bool UseBlueBox { get; set; }
+        public bool UseBlueBox { set { } }
     }
 
     /// <summary>The texts that LOGIN_ERROR carries for the codes the server sends.</summary>

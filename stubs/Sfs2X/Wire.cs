@@ -3,7 +3,7 @@
 // (handshake, compression, encryption, BlueBox/HTTP tunnel, UDP) is left out.
 //
 // A frame is a 4-byte big-endian length, then one SFSObject. Each value is a type byte, then:
-// BOOL 1 byte (0/1); INT 4 bytes; LONG 8 bytes; FLOAT 4 and DOUBLE 8 bytes (IEEE bits), all
+// BOOL 1 byte (0/1); INT 4 bytes; LONG 8 bytes; FLOAT 4 bytes (IEEE bits), all
 // big-endian; TEXT and UTF_STRING a 4-byte byte count then UTF-8; SFS_OBJECT a 4-byte count then
 // per entry the key (as a string) and its value; SFS_ARRAY a 4-byte count then the values;
 // NULL nothing.
@@ -86,9 +86,6 @@ namespace Sfs2X.Protocol
                 case SFSDataType.FLOAT:
                     WriteInt32(m, BitConverter.ToInt32(BitConverter.GetBytes((float)w.Data), 0));
                     break;
-                case SFSDataType.DOUBLE:
-                    WriteInt64(m, BitConverter.DoubleToInt64Bits((double)w.Data));
-                    break;
                 case SFSDataType.UTF_STRING:
                 case SFSDataType.TEXT:
                     WriteString(m, (string)w.Data);
@@ -135,8 +132,6 @@ namespace Sfs2X.Protocol
                     return new SFSDataWrapper(type, ReadInt64(m));
                 case SFSDataType.FLOAT:
                     return new SFSDataWrapper(type, BitConverter.ToSingle(BitConverter.GetBytes(ReadInt32(m)), 0));
-                case SFSDataType.DOUBLE:
-                    return new SFSDataWrapper(type, BitConverter.Int64BitsToDouble(ReadInt64(m)));
                 case SFSDataType.UTF_STRING:
                 case SFSDataType.TEXT:
                     return new SFSDataWrapper(type, ReadString(m));

@@ -14,13 +14,8 @@ namespace UnityEngine
     {
     }
 
-    public class AudioClip : Object
-    {
-    }
-
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
         public bool mute;
 
         public bool isPlaying { get; private set; }
@@ -33,10 +28,6 @@ namespace UnityEngine
         public void Stop()
         {
             isPlaying = false;
-        }
-
-        public void PlayOneShot(AudioClip clip)
-        {
         }
     }
 
@@ -59,7 +50,6 @@ namespace UnityEngine
         volatile bool done;
         string body = "";
         byte[] data = new byte[0];
-        string failure;
 
         public WWW(string url)
         {
@@ -83,21 +73,16 @@ namespace UnityEngine
                 HttpWebResponse response = e.Response as HttpWebResponse;
                 if (response != null)
                 {
-                    failure = (int)response.StatusCode + " " + response.StatusDescription;
                     using (MemoryStream ms = new MemoryStream())
                     {
                         response.GetResponseStream().CopyTo(ms);
                         data = ms.ToArray();
                     }
                 }
-                else
-                {
-                    failure = e.Message;
-                }
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                failure = e.Message;
+                // Any other failure leaves the text empty.
             }
             body = Encoding.UTF8.GetString(data);
             done = true;
@@ -116,11 +101,6 @@ namespace UnityEngine
         public string text
         {
             get { return done ? body : ""; }
-        }
-
-        public string error
-        {
-            get { return done ? failure : null; }
         }
     }
 }

@@ -44,14 +44,6 @@ namespace UnityEngine
             }
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && routine.owner == this)
-            {
-                routine.done = true;
-            }
-        }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in Engine.coroutines)

@@ -20,7 +20,6 @@ namespace UnityEngine
         public static float time { get { return (float)scaledTime; } }
         public static double timeAsDouble { get { return scaledTime; } }
         public static float deltaTime { get { return (float)delta; } }
-        public static float realtimeSinceStartup { get { return (float)Engine.clock.Elapsed.TotalSeconds; } }
         public static double realtimeSinceStartupAsDouble { get { return Engine.clock.Elapsed.TotalSeconds; } }
         public static int frameCount { get; private set; }
 
@@ -54,11 +53,6 @@ namespace UnityEngine
         public static void Log(object message)
         {
             Write(message == null ? "Null" : message.ToString());
-        }
-
-        public static void LogWarning(object message)
-        {
-            Write("Warning: " + message);
         }
 
         public static void LogError(object message)
@@ -108,7 +102,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
         Escape = 27
     }
 
@@ -172,24 +165,6 @@ namespace UnityEngine
             values = null;
         }
 
-        public static bool HasKey(string key)
-        {
-            return Values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            if (Values.Remove(key))
-            {
-                Save();
-            }
-        }
-
-        public static string GetString(string key)
-        {
-            return GetString(key, "");
-        }
-
         public static string GetString(string key, string defaultValue)
         {
             string v;
@@ -200,11 +175,6 @@ namespace UnityEngine
         {
             Values[key] = "s:" + value;
             Save();
-        }
-
-        public static int GetInt(string key)
-        {
-            return GetInt(key, 0);
         }
 
         public static int GetInt(string key, int defaultValue)

@@ -24,11 +24,6 @@ namespace UnityEngine.Events
             calls.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            calls.Remove(call);
-        }
-
         public void RemoveAllListeners()
         {
             calls.Clear();
@@ -52,16 +47,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call)
         {
             calls.Add(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            calls.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            calls.Clear();
         }
 
         public void Invoke(T0 arg0)
@@ -115,8 +100,6 @@ namespace UnityEngine.UI
     {
         [SerializeField]
         string m_Text = "";
-        [SerializeField]
-        int m_FontSize = 14;
         internal string shown;
 
         public string text
@@ -131,12 +114,6 @@ namespace UnityEngine.UI
                     Changed();
                 }
             }
-        }
-
-        public int fontSize
-        {
-            get { return m_FontSize; }
-            set { m_FontSize = value; }
         }
 
         internal override void Cloned()
@@ -172,13 +149,11 @@ namespace UnityEngine.UI
 
         public Sprite sprite
         {
-            get { return m_Sprite; }
             set { m_Sprite = value; }
         }
 
         public float fillAmount
         {
-            get { return m_FillAmount; }
             set { m_FillAmount = Mathf.Clamp01(value); }
         }
     }
@@ -212,7 +187,6 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick
         {
             get { return m_OnClick; }
-            set { m_OnClick = value; }
         }
     }
 
