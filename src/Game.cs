@@ -260,15 +260,15 @@ public class Game : MonoBehaviour, GameCentre
     {
     }
 
-    public void ShowPowerModeAfterSpin(bool powerSpinMode, int powerSpinValue)
+    public virtual void ShowPowerModeAfterSpin(bool powerSpinMode, int powerSpinValue)
     {
     }
 
-    public void ShowPowerModeOnReset(bool powerSpinMode, int powerSpinValue)
+    public virtual void ShowPowerModeOnReset(bool powerSpinMode, int powerSpinValue)
     {
     }
 
-    public void ShowPowerModeBeforeSpin(bool powerSpinMode, int powerSpinValue)
+    public virtual void ShowPowerModeBeforeSpin(bool powerSpinMode, int powerSpinValue)
     {
     }
 

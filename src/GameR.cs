@@ -493,10 +493,12 @@ public class GameR : MonoBehaviour, GameCentre
 
     public void ShowPowerModeOnReset(bool powerSpinMode, int powerSpinValue)
     {
+        UpdatePowerSpinImg(powerSpinMode ? powerSpinValue : 1);
     }
 
     public void ShowPowerModeBeforeSpin(bool powerSpinMode, int powerSpinValue)
     {
+        UpdatePowerSpinImg(powerSpinValue);
     }
 
     public void ScalePowerModeOnSpin(bool powerSpinMode, int powerSpinValue)

@@ -25,6 +25,19 @@ public class GameSpin : Game
         seat.GetComponent<Outline>().enabled = true;
     }
 
+    /// <summary>
+    /// The wheel's power-spin image shows while the round (init, reset) is a power spin; the result
+    /// hides it. A reset held back to the result is read before that, so after the spin it is set again.
+    /// </summary>
+    public override void ShowPowerModeBeforeSpin(bool powerSpinMode, int powerSpinValue)
+    {
+        wheel.GetComponent<WheelSTW>().powerSpinImg.gameObject.SetActive(powerSpinMode);
+    }
+
+    public override void ShowPowerModeOnReset(bool powerSpinMode, int powerSpinValue) => ShowPowerModeBeforeSpin(powerSpinMode, powerSpinValue);
+
+    public override void ShowPowerModeAfterSpin(bool powerSpinMode, int powerSpinValue) => ShowPowerModeBeforeSpin(powerSpinMode, powerSpinValue);
+
     public override void ResetHighlight()
     {
         highlight.GetComponent<HighlightSTW>().StopHighlightAnim();

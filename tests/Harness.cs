@@ -35,14 +35,14 @@ public sealed class Client : IDisposable
         Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.Combine(Path.GetTempPath(), "client-tests-" + Guid.NewGuid() + ".txt"));
     }
 
-    public Client(int roundSeconds = 20, int seed = 1)
+    public Client(int roundSeconds = 20, int seed = 1, int powerSpin = 0)
     {
         Engine.Reset();
         Screen = new StringWriter();
         Engine.Output = Screen;
         string host = FreeHost();
         string players = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "players.txt");
-        Server = new GameServer.Server(new Settings { Host = host, SfsPort = 9946, HttpPort = 0, RoundSeconds = roundSeconds, Seed = seed, PlayersFile = players });
+        Server = new GameServer.Server(new Settings { Host = host, SfsPort = 9946, HttpPort = 0, RoundSeconds = roundSeconds, Seed = seed, PowerSpin = powerSpin, PlayersFile = players });
         Server.Start();
         string proxy = "http://" + host + ":" + Server.Settings.HttpPort;
         Environment.SetEnvironmentVariable("GAME_SERVER_HOST", host);

@@ -143,6 +143,46 @@ public class RouletteTests
         }
     }
 
+    [Fact]
+    public void APowerSpinRoundShowsItsImageAndPaysThePrizeTimesItsValue()
+    {
+        using (Client c = new Client(10, powerSpin: 1))
+        {
+            GameRoom room = c.Server.Room("RT1");
+            c.Enter("RT1");
+            Galnevio.GameController controller = Galnevio.GameController.Instance;
+            string round = null;
+            Assert.True(c.RunUntil(() => (round = controller.spinID).Replace("RT", "") == room.GameId.ToString() && room.SecondsLeft > 6, 20));
+            string drawn = room.NextResult;
+            int power = room.NextPower;
+            Assert.True(power >= 2);
+            Assert.NotNull(GameObject.Find("RT1/PowerSpin"));
+            c.Do("click RT1/Chips/Chip10");
+            c.Do("click RT1/Table/" + drawn);
+            c.Do("click RT1/Bet");
+            Assert.True(c.RunUntil(() => c.Text("RT1/Status").StartsWith("Bet Saved, Ticket ID: ")));
+            string ticket = c.Text("RT1/Status").Substring("Bet Saved, Ticket ID: ".Length);
+            string won = (360 * power).ToString();
+            Assert.True(c.RunUntil(() => c.Text("Header/Win") == won, 20));
+
+            c.Do("click RT1/Info");
+            c.Do("click InfoPanel/Results");
+            Assert.True(c.RunUntil(() => GameObject.Find("0R/result/Text") != null));
+            Assert.Equal(Shown(drawn) + " - " + power + "X", c.Text("0R/result/Text"));
+            c.Do("click InfoPanel/History");
+            Assert.True(c.RunUntil(() => GameObject.Find(ticket + "H") != null && controller.spinID != round));
+            Assert.Equal(won, c.Text(ticket + "H/WonTxt/Text"));
+            Assert.Equal(drawn + " -" + power + "X", c.Text(ticket + "H/ResultTxt/Text"));
+            DateTime start = DateTime.Now;
+            c.Do("click " + ticket + "H");
+            c.Do("click InfoPanel/HistoryTab/Claim");
+            string pdf = null;
+            Assert.True(c.RunUntil(() => (pdf = Client.Printed("Claim Points : " + won, start)) != null, 30));
+            Assert.Contains(ticket, Client.Run("pdftotext", pdf + " -"));
+            Assert.True(c.RunUntil(() => c.Text("RT1/Win") == won, 15));
+        }
+    }
+
     static string Shown(string number)
     {
         return number == "37" ? "00" : number;

@@ -402,6 +402,7 @@ namespace Galnevio
                                         singleBetLimit = dt.GetInt("single_bet_limit");
                                         doubleBetLimit = dt.GetInt("double_bet_limit");
                                         tripleBetLimit = dt.GetInt("triple_bet_limit");
+                                        powerSpinMode = dt.GetBool("power_spin_mode");
                                         UIManager.Instance.UpdatePowerModeOnRest(powerSpinMode, powerSpinValue);
                                         gameMan.clrAction(false, false);
                                         if (sa != null && sa.Count > 0)
@@ -629,7 +630,7 @@ namespace Galnevio
                                         singleBetLimit = dt.GetInt("single_bet_limit");
                                         doubleBetLimit = dt.GetInt("double_bet_limit");
                                         tripleBetLimit = dt.GetInt("triple_bet_limit");
-                                        // RT1 is the only game type that takes power spin mode
+                                        // RT1 and GameS2W take power spin mode
                                         // from the reset message itself. If the mode is off,
                                         // powerSpinValue keeps its previous value.
                                         powerSpinMode = dt.GetBool("power_spin_mode");

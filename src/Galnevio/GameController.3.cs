@@ -102,7 +102,7 @@ namespace Galnevio
                     tripleBetLimit = dt.GetInt("triple_bet_limit");
 
                     // This uses the powerSpinMode and powerSpinValue already stored. Only RT1
-                    // reads them from the reset data.
+                    // reads them, and GameS2W the mode, from the reset data.
                     UIManager.Instance.UpdatePowerModeOnRest(powerSpinMode, powerSpinValue);
                     UIManager.Instance.game.GetComponent<Game>().frameSparkle.Play("IdleFrameSparkle");
                     UIManager.Instance.game.GetComponent<Game>().highSparkle.Play("HighSparkleIdle");
@@ -164,6 +164,7 @@ namespace Galnevio
                     doubleBetLimit = dt.GetInt("double_bet_limit");
                     tripleBetLimit = dt.GetInt("triple_bet_limit");
 
+                    powerSpinMode = dt.GetBool("power_spin_mode");
                     UIManager.Instance.UpdatePowerModeOnRest(powerSpinMode, powerSpinValue);
 
                     gameMan.clrAction();

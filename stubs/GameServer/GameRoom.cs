@@ -7,12 +7,13 @@ using Sfs2X.Entities.Data;
 
 namespace GameServer
 {
-    /// <summary>A settled round: its result, drawn at the round's start.</summary>
+    /// <summary>A settled round: its result and power spin value (1 = none), drawn at the round's start.</summary>
     public class Round
     {
         public long GameId;
         public int SpinNo;
         public string Result;
+        public int Power;
         public DateTime DrawTime;   // local time
     }
 
@@ -29,6 +30,7 @@ namespace GameServer
         private readonly Server server;
         private readonly Random random;
         private string result;
+        private int power;
         private DateTime roundEnd;      // UTC
         private bool settled;
         private long gameId;
@@ -47,6 +49,12 @@ namespace GameServer
         public string NextResult
         {
             get { lock (server.Sync) { return result; } }
+        }
+
+        /// <summary>The running round's power spin value: 1 for a plain round, 2 or more for a power spin.</summary>
+        public int NextPower
+        {
+            get { lock (server.Sync) { return power; } }
         }
 
         public int SecondsLeft
@@ -81,6 +89,7 @@ namespace GameServer
             spinNo++;
             roundEnd = start.AddSeconds(server.Settings.RoundSeconds);
             result = Rules.Draw(Name, random);
+            power = server.Settings.PowerSpin > 0 && random.Next(server.Settings.PowerSpin) == 0 ? random.Next(2, 6) : 1;
             settled = false;
         }
 
@@ -104,7 +113,7 @@ namespace GameServer
         private void Settle()
         {
             settled = true;
-            Round round = new Round { GameId = gameId, SpinNo = spinNo, Result = result, DrawTime = DrawTime };
+            Round round = new Round { GameId = gameId, SpinNo = spinNo, Result = result, Power = power, DrawTime = DrawTime };
             Results.Insert(0, round);
             server.Tickets.Settle(this, round);
             foreach (Session user in Users)
@@ -119,8 +128,8 @@ namespace GameServer
                 }
                 SFSObject d = new SFSObject();
                 d.PutText("tc", result);
-                d.PutBool("psa", false);
-                d.PutInt("psv", 1);
+                d.PutBool("psa", power > 1);
+                d.PutInt("psv", power);
                 d.PutInt("win", won.Sum());
                 d.PutInt("single_bet_won", won[1]);
                 d.PutInt("double_bet_won", won[2]);
@@ -160,8 +169,8 @@ namespace GameServer
             d.PutInt("single_bet_limit", SingleLimit);
             d.PutInt("double_bet_limit", DoubleLimit);
             d.PutInt("triple_bet_limit", TripleLimit);
-            d.PutBool("power_spin_mode", false);
-            d.PutInt("power_spin_value", 1);
+            d.PutBool("power_spin_mode", power > 1);
+            d.PutInt("power_spin_value", power);
             d.PutSFSArray("prize_chips", Rules.PrizeChips(Name));
             return d;
         }
@@ -173,7 +182,7 @@ namespace GameServer
             {
                 SFSObject o = new SFSObject();
                 o.PutText("lucky_no", r.Result);
-                o.PutInt("bonus", 1);
+                o.PutInt("bonus", r.Power);
                 o.PutText("time", r.DrawTime.ToString("HH:mm:ss"));
                 a.AddSFSObject(o);
             }

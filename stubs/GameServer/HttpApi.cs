@@ -172,7 +172,7 @@ namespace GameServer
                 .Append(",\"gameId\":").Append(t.GameId)
                 .Append(",\"stokezPoints\":0.0")
                 .Append(",\"luckyNo\":").Append(Str(t.Settled ? t.Result : ""))
-                .Append(",\"bonusSpinVal\":1")
+                .Append(",\"bonusSpinVal\":").Append(t.Power)
                 .Append(",\"spinTime\":").Append(Str(t.DrawTime.ToString("HH:mm:ss")))
                 .Append(",\"ticketTime\":").Append(Str(t.Time.ToString("yyyy-MM-dd HH:mm:ss")))
                 .Append(",\"cancelled\":").Append(Bool(t.Cancelled));
@@ -203,7 +203,7 @@ namespace GameServer
             DateTime? to = Tickets.ParseDate(Get(query, "toDate")) ?? from;
             IEnumerable<Round> rounds = room == null ? Enumerable.Empty<Round>() : room.Results.Where(r => Tickets.InDates(r.DrawTime, from, to));
             return "{\"data\":[" + string.Join(",", rounds.Select(r =>
-                "{\"spinTime\":" + Str(r.DrawTime.ToString("HH:mm:ss")) + ",\"luckyNo\":" + Str(r.Result) + ",\"bonusSpinVal\":\"1\"}")) + "]}";
+                "{\"spinTime\":" + Str(r.DrawTime.ToString("HH:mm:ss")) + ",\"luckyNo\":" + Str(r.Result) + ",\"bonusSpinVal\":\"" + r.Power + "\"}")) + "]}";
         }
 
         private static string Bool(bool b)

@@ -14,6 +14,7 @@ namespace GameServer
         public int HttpPort = 8088;     // 0 = any free port (the bound port is written back)
         public int RoundSeconds = 60;
         public int Seed = 1;
+        public int PowerSpin = 10;      // about one round in N is a power spin (value 2 to 5); 1 = every round, 0 = none
         public string PlayersFile = "players.txt";  // a relative path is taken beside the exe
         public string GameVersion = "1.0";          // lowest game_version that may log in
     }
@@ -43,6 +44,9 @@ namespace GameServer
                     case "--seed":
                         settings.Seed = int.Parse(value, CultureInfo.InvariantCulture);
                         break;
+                    case "--power-spin":
+                        settings.PowerSpin = int.Parse(value, CultureInfo.InvariantCulture);
+                        break;
                     case "--players":
                         settings.PlayersFile = value;
                         break;
@@ -50,7 +54,7 @@ namespace GameServer
                         settings.GameVersion = value;
                         break;
                     default:
-                        Console.Error.WriteLine("usage: GameServer.exe [--host H] [--sfs-port N] [--http-port N] [--round S] [--seed N] [--players F] [--game-version V]");
+                        Console.Error.WriteLine("usage: GameServer.exe [--host H] [--sfs-port N] [--http-port N] [--round S] [--seed N] [--power-spin N] [--players F] [--game-version V]");
                         return 2;
                 }
             }

@@ -40,6 +40,7 @@ namespace GameServer
         public bool Claimed;
         public bool Cancelled;
         public string Result = "";
+        public int Power = 1;       // the round's power spin value, once settled
 
         public int Played
         {
@@ -97,13 +98,14 @@ namespace GameServer
             {
                 t.Settled = true;
                 t.Result = round.Result;
+                t.Power = round.Power;
                 if (t.Cancelled)
                 {
                     continue;
                 }
                 foreach (Stake s in t.Stakes)
                 {
-                    s.Win = Rules.Win(room.Name, s, round.Result);
+                    s.Win = Rules.Win(room.Name, s, round.Result) * round.Power;
                 }
                 if (t.Win > 0 && t.Player.AutoClaim)
                 {
