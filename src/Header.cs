@@ -13,6 +13,11 @@ public class Header : MonoBehaviour
     public Button closeBtn;
     public Toggle autoClaimCheckBox;
 
+    /// <summary>
+    /// The player's sound choice; each game takes it when it opens.
+    /// </summary>
+    public bool muted;
+
     public void UpdateUsername(string userName)
     {
         userNameTxt.text = userName;
@@ -48,8 +53,9 @@ public class Header : MonoBehaviour
 
     public void Mute()
     {
-        AudioManager.Instance.Mute(!AudioManager.Instance.IsMuted);
-        muteTxt.text = AudioManager.Instance.IsMuted ? "Sound Off" : "Sound On";
+        muted = !muted;
+        AudioManager.Instance.Mute(muted);
+        muteTxt.text = muted ? "Sound Off" : "Sound On";
     }
 
     /// <summary>

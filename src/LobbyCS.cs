@@ -18,6 +18,14 @@ public class LobbyCS : MonoBehaviour
         UIManager.Instance.header.GetComponent<Header>().EnableCloseGameBtn(false);
         banner.SetActive(showBanner);
         showBanner = false;
+        for (int i = 0; i < transform.childCount; i++)
+        {
+            GameObject child = transform.GetChild(i).gameObject;
+            if (child != banner && !GameController.Instance.assginedGames.Contains(child.name))
+            {
+                Destroy(child);
+            }
+        }
         foreach (string room in GameController.Instance.assginedGames)
         {
             if (room != string.Empty && transform.Find(room) == null)

@@ -52,7 +52,6 @@ public static partial class MainScene
         header.userNameTxt = GameScenes.Label("UserName", header.transform);
         header.balanceTxt = GameScenes.Label("Balance", header.transform);
         header.gameIdTxt = GameScenes.Label("GameID", header.transform);
-        ui.winTxt = GameScenes.Label("Win", header.transform);
         header.closeBtn = GameScenes.Btn("Close", header.transform, header.CloseTripleChance, "Close");
         GameScenes.Btn("Logout", header.transform, header.Logout, "Logout");
         header.muteTxt = GameScenes.Btn("Mute", header.transform, header.Mute, "Sound On").transform.Find("Text").GetComponent<Text>();

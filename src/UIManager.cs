@@ -119,10 +119,12 @@ public class UIManager : MonoBehaviour
                 gameR.Init();
                 break;
         }
+        winTxt = game.transform.Find("Win").GetComponent<Text>();
         Transform found = game.transform.Find("Highlight");
         highlight = found != null ? found.gameObject : null;
         frontPanel.SetActive(false);
         header.GetComponent<Header>().EnableCloseGameBtn(true);
+        AudioManager.Instance.Mute(header.GetComponent<Header>().muted);
         GameController.Instance.AddListener();
         GameController.Instance.SendSpawnRequest();
     }

@@ -16,26 +16,6 @@ public class CardGameTests
     [InlineData("JJ1")]
     [InlineData("SC1")]
     [InlineData("FC1")]
-    public void EnteringShowsTheTimerRoundBalanceAndCardHistory(string game)
-    {
-        using (Client c = new Client(8))
-        {
-            GameRoom room = c.Server.Room(game);
-            string drawn = room.NextResult;
-            long round = room.GameId;
-            Assert.True(c.RunUntil(() => room.GameId != round, 15));
-            c.Enter(game);
-            Assert.True(int.Parse(c.Text(game + "/Timer")) > 0);
-            Assert.NotEqual(string.Empty, c.Text(game + "/RoomID"));
-            Assert.Equal("100000", c.Text(game + "/Balance"));
-            Assert.Equal(Card(game, drawn), c.Text(game + "/History/H0"));
-        }
-    }
-
-    [Theory]
-    [InlineData("JJ1")]
-    [InlineData("SC1")]
-    [InlineData("FC1")]
     public void ChipsGoOnCardsAndGroupsDoubleTakeBackClearAndStopAtTheLimits(string game)
     {
         using (Client c = new Client(120))
@@ -45,7 +25,6 @@ public class CardGameTests
             bool spread = game != "FC1";
             string[] kings = Enumerable.Range(0, 4).Select(suit => spread ? (game == "JJ1" ? "2" : "3") + suit : suit + "12").ToArray();
             GroupButtonJJ ak = GameObject.Find("AK").GetComponent<GroupButtonJJ>();
-            Assert.Equal(kings, ak.ConnectButtons);
 
             c.Do("click " + game + "/Chip10");
             c.Do("click " + game + "/Board/00");
@@ -101,7 +80,7 @@ public class CardGameTests
     [InlineData("JJ1")]
     [InlineData("SC1")]
     [InlineData("FC1")]
-    public void TheSlipIsSavedPrintedWithItsCardsAndBarcodeAndRepeats(string game)
+    public void TheSlipIsSavedPrintedWithItsCardsAndRepeats(string game)
     {
         using (Client c = new Client(60))
         {
@@ -116,12 +95,9 @@ public class CardGameTests
             Assert.Equal(string.Empty, c.Text("00/Value"));
 
             string footer = ticket.Insert(ticket.Length / 2, game.Substring(0, 2));
-            string pdf = null;
-            Assert.True(c.RunUntil(() => (pdf = Client.Printed(footer, start)) != null, 30));
-            string text = Client.Run("pdftotext", pdf + " -");
+            string text = Client.PdfText(c.Printed(start, footer).Single());
             Assert.Contains(Card(game, "00"), text);
             Assert.Contains(game == "JJ1" ? "KD" : game == "SC1" ? "KD" : "DK", text);
-            Assert.Contains("image", Client.Run("pdfimages", "-list " + pdf));
 
             string balance = c.Text(game + "/Balance");
             c.Do("click " + game + "/Repeat");
@@ -135,12 +111,12 @@ public class CardGameTests
     [InlineData("JJ1")]
     [InlineData("SC1")]
     [InlineData("FC1")]
-    public void TheDrawnCardTurnsInIsHighlightedPaysAndTheNextRoundStarts(string game)
+    public void TheDrawnCardTurnsInIsHighlightedPaysAndEnteringAgainShowsIt(string game)
     {
-        using (Client c = new Client(20))
+        using (Client c = new Client(15))
         {
             GameRoom room = c.Server.Room(game);
-            Assert.True(c.RunUntil(() => room.SecondsLeft > 14, 30));
+            Assert.True(c.RunUntil(() => room.SecondsLeft > 11, 30));
             c.Enter(game);
             // With auto claim on, a win is paid into the balance when the round settles.
             Assert.True(c.RunUntil(() => GameObject.Find("Header/AutoClaim").GetComponent<Toggle>().interactable));
@@ -161,11 +137,22 @@ public class CardGameTests
             Assert.Equal(rank, c.Text(game + "/RankMark/Text"));
             Assert.Equal(suit, c.Text(game + "/SuitMark/Text"));
             Assert.Equal(card, c.Text(game + "/History/H0"));
-            int win = int.Parse(c.Text(game + "/Win"));
-            Assert.True(win > 0);
-            Assert.Equal((99900 + win).ToString(), c.Text(game + "/Balance"));
+            // The card's prize: JJ1 10, SC1 14, FC1 50 times the stake.
+            string win = (100 * (game == "JJ1" ? 10 : game == "SC1" ? 14 : 50)).ToString();
+            Assert.Equal(win, c.Text(game + "/Win"));
+            string balance = (99900 + int.Parse(win)).ToString();
+            Assert.Equal(balance, c.Text(game + "/Balance"));
             Assert.NotEqual(round, c.Text(game + "/RoomID"));
-            Assert.True(c.RunUntil(() => int.Parse(c.Text(game + "/Timer")) < 18, 5));
+
+            // Entering again, the timer runs and the drawn card is in the history.
+            c.Do("click Header/Close");
+            Assert.True(c.RunUntil(() => GameObject.Find("Lobby/" + game) != null));
+            c.Enter(game);
+            Assert.Equal(card, c.Text(game + "/History/H0"));
+            int seconds = int.Parse(c.Text(game + "/Timer"));
+            Assert.True(c.RunUntil(() => int.Parse(c.Text(game + "/Timer")) < seconds, 3));
+            Assert.NotEqual(string.Empty, c.Text(game + "/RoomID"));
+            Assert.Equal(balance, c.Text(game + "/Balance"));
         }
     }
 

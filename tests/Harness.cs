@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -161,19 +162,28 @@ public sealed class Client : IDisposable
     }
 
     /// <summary>
-    /// The ticket printed (a PDF from cups-pdf in ~/PDF) since start whose footer is the ticket id.
+    /// The PDFs that cups-pdf printed to ~/PDF since then and that hold the text, the program
+    /// running while the printer makes that many.
     /// </summary>
-    public static string Printed(string footer, DateTime start)
+    public List<string> Printed(DateTime since, string text, int count = 1, double seconds = 30)
     {
         string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF");
-        if (!Directory.Exists(folder))
+        Directory.CreateDirectory(folder);
+        Stopwatch clock = Stopwatch.StartNew();
+        while (true)
         {
-            return null;
+            Run(0.3);
+            List<string> found = Directory.GetFiles(folder, "*.pdf").Where(f => File.GetLastWriteTime(f) >= since && PdfText(f).Contains(text)).ToList();
+            if (found.Count >= count || clock.Elapsed.TotalSeconds > seconds)
+            {
+                return found;
+            }
         }
-        return new DirectoryInfo(folder).GetFiles("*.pdf")
-            .Where(f => f.LastWriteTime >= start.AddSeconds(-1))
-            .Select(f => f.FullName)
-            .FirstOrDefault(f => Run("pdftotext", f + " -").Contains(footer));
+    }
+
+    public static string PdfText(string pdf)
+    {
+        return Run("pdftotext", "-layout \"" + pdf + "\" -");
     }
 
     public static string Run(string program, string args)

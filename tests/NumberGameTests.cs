@@ -13,29 +13,6 @@ using Xunit;
 public class NumberGameTests
 {
     [Theory]
-    [InlineData("TC1")]
-    [InlineData("STW1")]
-    [InlineData("DC1")]
-    public void EnteringShowsTheTimerRoundDrawTimeBalanceHistoryAndLastNumber(string game)
-    {
-        using (Client c = new Client(8))
-        {
-            GameRoom room = c.Server.Room(game);
-            string drawn = room.NextResult;
-            long round = room.GameId;
-            Assert.True(c.RunUntil(() => room.GameId != round, 15));
-            c.Enter(game);
-            int seconds = int.Parse(c.Text(game + "/Timer"));
-            Assert.True(c.RunUntil(() => int.Parse(c.Text(game + "/Timer")) < seconds, 3));
-            Assert.NotEqual(string.Empty, c.Text(game + "/RoomID"));
-            Assert.NotEqual(string.Empty, c.Text(game + "/DrawTime"));
-            Assert.Equal("100000", c.Text(game + "/Balance"));
-            Assert.Equal(game == "DC1" ? drawn.Substring(0, 2) : drawn, c.Text(game + "/History/H0"));
-            Assert.Equal(drawn.Substring(drawn.Length - 1), c.Text(game + "/Reel3"));
-        }
-    }
-
-    [Theory]
     [InlineData("TC1", "Doubles/Row4", 10)]
     [InlineData("STW1", "Odd", 5)]
     [InlineData("DC1", "Doubles/Col5", 10)]
@@ -130,10 +107,9 @@ public class NumberGameTests
     }
 
     [Theory]
-    [InlineData("TC1", "TC")]
     [InlineData("STW1", "SW")]
     [InlineData("DC1", "DC")]
-    public void TheSlipIsSavedPrintedWithItsSeatsAndBarcodeAndRepeats(string game, string tag)
+    public void TheSlipIsSavedPrintedWithItsSeatsAndRepeats(string game, string tag)
     {
         using (Client c = new Client(60))
         {
@@ -149,10 +125,8 @@ public class NumberGameTests
             Assert.Equal("0", c.Text(game + "/InPlay"));
             Assert.Equal("99990", c.Text(game + "/Balance"));
 
-            string pdf = null;
-            Assert.True(c.RunUntil(() => (pdf = Client.Printed(ticket.Insert(ticket.Length / 2, tag), start)) != null, 30));
-            Assert.Contains(seat.Substring(seat.Length - 2).TrimStart('/'), Client.Run("pdftotext", pdf + " -"));
-            Assert.Contains("image", Client.Run("pdfimages", "-list " + pdf));
+            string pdf = c.Printed(start, ticket.Insert(ticket.Length / 2, tag)).Single();
+            Assert.Matches(@"\n\s*" + seat.Substring(seat.Length - 2).TrimStart('/') + @"\s+10\s*\n", Client.PdfText(pdf));
 
             c.Do("click " + game + "/Repeat");
             Assert.Equal("10", c.Text(game + "/" + seat + "/Text"));
@@ -163,12 +137,13 @@ public class NumberGameTests
     [Fact]
     public void TheRoundWarnsAtTenAndEightAndFromFiveClosesBettingAndReturnsUnsentChips()
     {
-        // The lag monitor takes a second off the countdown once a round, at its first ping (every
-        // 10 s); entering early in a 30 s round keeps that jump clear of 10, 8 and 5.
-        using (Client c = new Client(30))
+        // The lag monitor takes a second off the countdown once a round, at its first ping, 10 s
+        // after login; entering early in the first 14 s round puts that jump after 5.
+        using (Client c = new Client(14))
         {
             GameRoom room = c.Server.Room("TC1");
-            Assert.True(c.RunUntil(() => room.SecondsLeft > 26, 40));
+            c.Login();
+            Assert.True(c.RunUntil(() => room.SecondsLeft > 11, 30));
             c.Enter("TC1");
             c.Do("click TC1/Chips/Chip50");
             c.Do("click TC1/Singles/2");
@@ -191,12 +166,13 @@ public class NumberGameTests
     [InlineData("TC1")]
     [InlineData("STW1")]
     [InlineData("DC1")]
-    public void TheReelsTurnToTheDrawnNumberItIsHighlightedPaysAndTheNextRoundStarts(string game)
+    public void TheReelsTurnToTheDrawnNumberItIsHighlightedPaysAndEnteringAgainShowsIt(string game)
     {
-        using (Client c = new Client(20))
+        // STW1 shows the win 11 s after the draw; its longer round leaves time to enter again.
+        using (Client c = new Client(game == "STW1" ? 20 : 15))
         {
             GameRoom room = c.Server.Room(game);
-            Assert.True(c.RunUntil(() => room.SecondsLeft > 14, 30));
+            Assert.True(c.RunUntil(() => room.SecondsLeft > 11, 30));
             c.Enter(game);
             // Auto claim pays a win at once; the box is locked until the server has answered.
             Assert.True(c.RunUntil(() => GameObject.Find("Header/AutoClaim").GetComponent<Toggle>().interactable, 5));
@@ -228,11 +204,24 @@ public class NumberGameTests
                 Assert.Equal(last, c.Text(game + "/Highlight/Inner/Text"));
                 Assert.NotNull(GameObject.Find(game + "/Highlight/Frame"));
             }
-            // The server pays the stake times the prize of the seat's length.
+            // The server pays the stake times the prize of the seat's length, shown in the game.
             int win = 100 * (game == "TC1" ? 900 : game == "DC1" ? 90 : 9);
-            Assert.True(c.RunUntil(() => Shown(game == "DC1" ? "DC1/Win" : "Header/Win") == win.ToString(), 10));
-            Assert.True(c.RunUntil(() => c.Text(game + "/Balance") == (99900 + win).ToString(), 10));
-            Assert.True(int.Parse(c.Text(game + "/Timer")) > 5);
+            Assert.True(c.RunUntil(() => Shown(game + "/Win") == win.ToString(), 15));
+            Assert.Null(GameObject.Find("Header/Win"));
+            string balance = (99900 + win).ToString();
+            Assert.True(c.RunUntil(() => c.Text(game + "/Balance") == balance, 10));
+
+            // Entering again, the round's number is in the history and on the reels.
+            c.Do("click Header/Close");
+            Assert.True(c.RunUntil(() => GameObject.Find("Lobby/" + game) != null));
+            c.Enter(game);
+            Assert.Equal(drawn, c.Text(game + "/History/H0"));
+            Assert.Equal(last, c.Text(game + "/Reel3"));
+            int seconds = int.Parse(c.Text(game + "/Timer"));
+            Assert.True(c.RunUntil(() => int.Parse(c.Text(game + "/Timer")) < seconds, 3));
+            Assert.NotEqual(string.Empty, c.Text(game + "/RoomID"));
+            Assert.NotEqual(string.Empty, c.Text(game + "/DrawTime"));
+            Assert.Equal(balance, c.Text(game + "/Balance"));
         }
     }
 

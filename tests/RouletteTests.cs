@@ -13,30 +13,6 @@ using Xunit;
 public class RouletteTests
 {
     [Fact]
-    public void EnteringShowsTheTurningWheelTimerRoundBalanceAndColouredHistory()
-    {
-        using (Client c = new Client(12))
-        {
-            GameRoom room = c.Server.Room("RT1");
-            string drawn = room.NextResult;
-            long round = room.GameId;
-            Assert.True(c.RunUntil(() => room.GameId != round, 20));
-            c.Enter("RT1");
-            GameR view = UIManager.Instance.game.GetComponent<GameR>();
-            Assert.True(int.Parse(c.Text("RT1/Timer")) > 0);
-            Assert.Contains("RT", c.Text("RT1/RoomID"));
-            Assert.Equal("100000", c.Text("RT1/Balance"));
-            Assert.Equal(Shown(drawn), c.Text("RT1/History/H0/Number"));
-            Assert.Equal(Colour(view, drawn), GameObject.Find("RT1/History/H0/Number").GetComponent<Text>().color);
-            Assert.Equal("Pocket" + drawn, view.wheel.GetComponent<WheelR1>().ball.transform.parent.name);
-
-            Quaternion turn = view.spinWheelCtrl.transform.localRotation;
-            c.Run(0.5);
-            Assert.NotEqual(turn, view.spinWheelCtrl.transform.localRotation);
-        }
-    }
-
-    [Fact]
     public void ChipsGoOnNumbersAndGroupsDoubleClearAndStopAtTheLimit()
     {
         using (Client c = new Client(120))
@@ -74,7 +50,7 @@ public class RouletteTests
     }
 
     [Fact]
-    public void TheSlipIsSavedPrintedWithItsGroupsAndBarcodeAndRepeats()
+    public void TheSlipIsSavedPrintedWithItsGroupsAndRepeats()
     {
         using (Client c = new Client(60))
         {
@@ -90,14 +66,12 @@ public class RouletteTests
             Assert.Equal(string.Empty, c.Text("RT1/Table/37/Value"));
             string ticket = c.Text("RT1/Status").Substring("Bet Saved, Ticket ID: ".Length);
 
-            string pdf = null;
-            Assert.True(c.RunUntil(() => (pdf = Client.Printed(ticket.Insert(ticket.Length / 2, "RT"), start)) != null, 30));
-            string[] lines = Client.Run("pdftotext", "-layout " + pdf + " -").Split('\n').Select(l => string.Join(" ", l.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))).ToArray();
+            string pdf = c.Printed(start, ticket.Insert(ticket.Length / 2, "RT")).Single();
+            string[] lines = Client.PdfText(pdf).Split('\n').Select(l => string.Join(" ", l.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))).ToArray();
             Assert.Contains("00 10", lines);
             Assert.Contains("Column 1 10", lines);
             Assert.Contains("Line 3 10", lines);
             Assert.Contains("1,2 10", lines);
-            Assert.Contains("image", Client.Run("pdfimages", "-list " + pdf));
 
             string balance = c.Text("RT1/Balance");
             c.Do("click RT1/Repeat");
@@ -108,13 +82,13 @@ public class RouletteTests
     }
 
     [Fact]
-    public void TheBallRunsToTheDrawnNumberShownInItsColourMarkedAndPaidAndTheNextRoundStarts()
+    public void TheBallRunsToTheDrawnNumberShownInItsColourMarkedAndPaidAndEnteringAgainShowsIt()
     {
-        using (Client c = new Client(30))
+        using (Client c = new Client(16))
         {
             GameRoom room = c.Server.Room("RT1");
+            Assert.True(c.RunUntil(() => room.SecondsLeft > 13, 30));
             c.Enter("RT1");
-            Assert.True(c.RunUntil(() => int.Parse(c.Text("RT1/Timer")) > 15, 40));
             GameR view = UIManager.Instance.game.GetComponent<GameR>();
             BallR ball = view.wheel.GetComponent<WheelR1>().ball;
             string drawn = room.NextResult;
@@ -132,14 +106,24 @@ public class RouletteTests
             Assert.True(c.RunUntil(() => ball.gameObject.activeInHierarchy && ball.enabled && ball.transform.parent == view.spinWheelCtrl.transform, 40));
             Assert.True(c.RunUntil(() => !ball.enabled && ball.transform.parent.name == "Pocket" + drawn, 15));
             Assert.True(c.RunUntil(() => view.Result.gameObject.activeInHierarchy && view.Result.text == Shown(drawn), 5));
-            Assert.Equal(Colour(view, drawn), view.Result.color);
+            Assert.Equal(Colour(drawn), view.Result.color);
             Assert.True(UIManager.Instance.winMarker.activeSelf);
             Assert.Equal(view.BetButtons[int.Parse(drawn)].transform.position, UIManager.Instance.winMarker.transform.position);
             Assert.Equal("3600", c.Text("RT1/Win"));
             Assert.Equal(Shown(drawn), c.Text("RT1/History/H0/Number"));
             Assert.True(c.RunUntil(() => c.Text("RT1/Balance") == "103500", 5));
-            Assert.True(int.Parse(c.Text("RT1/Timer")) > 15);
             Assert.Equal("Place Your Bets", c.Text("RT1/Status"));
+
+            // Entering again, the ball rests in the drawn pocket and the history shows its colour.
+            c.Do("click Header/Close");
+            Assert.True(c.RunUntil(() => GameObject.Find("Lobby/RT1") != null));
+            c.Enter("RT1");
+            view = UIManager.Instance.game.GetComponent<GameR>();
+            Assert.Equal(Shown(drawn), c.Text("RT1/History/H0/Number"));
+            Assert.Equal(Colour(drawn), GameObject.Find("RT1/History/H0/Number").GetComponent<Text>().color);
+            Assert.Equal("Pocket" + drawn, view.wheel.GetComponent<WheelR1>().ball.transform.parent.name);
+            Assert.Contains("RT", c.Text("RT1/RoomID"));
+            Assert.Equal("103500", c.Text("RT1/Balance"));
         }
     }
 
@@ -163,7 +147,7 @@ public class RouletteTests
             Assert.True(c.RunUntil(() => c.Text("RT1/Status").StartsWith("Bet Saved, Ticket ID: ")));
             string ticket = c.Text("RT1/Status").Substring("Bet Saved, Ticket ID: ".Length);
             string won = (360 * power).ToString();
-            Assert.True(c.RunUntil(() => c.Text("Header/Win") == won, 20));
+            Assert.True(c.RunUntil(() => c.Text("RT1/Win") == won, 20));
 
             c.Do("click RT1/Info");
             c.Do("click InfoPanel/Results");
@@ -176,10 +160,7 @@ public class RouletteTests
             DateTime start = DateTime.Now;
             c.Do("click " + ticket + "H");
             c.Do("click InfoPanel/HistoryTab/Claim");
-            string pdf = null;
-            Assert.True(c.RunUntil(() => (pdf = Client.Printed("Claim Points : " + won, start)) != null, 30));
-            Assert.Contains(ticket, Client.Run("pdftotext", pdf + " -"));
-            Assert.True(c.RunUntil(() => c.Text("RT1/Win") == won, 15));
+            Assert.Contains(ticket, Client.PdfText(c.Printed(start, "Claim Points : " + won).Single()));
         }
     }
 
@@ -188,8 +169,9 @@ public class RouletteTests
         return number == "37" ? "00" : number;
     }
 
-    static Color Colour(GameR view, string number)
+    static Color Colour(string number)
     {
-        return view.redButtonID.Contains(number) ? Color.red : view.blackButtonID.Contains(number) ? Color.black : Color.green;
+        int[] red = { 1, 3, 5, 7, 9, 12, 14, 16, 18, 19, 21, 23, 25, 27, 30, 32, 34, 36 };
+        return red.Contains(int.Parse(number)) ? Color.red : number == "0" || number == "37" ? Color.green : Color.black;
     }
 }

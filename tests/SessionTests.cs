@@ -34,6 +34,10 @@ public class SessionTests
     {
         using (Client c = new Client())
         {
+            c.Login();
+            Assert.True(Shown("Lobby/DC1"));
+            c.Do("click Header/Logout");
+            Assert.True(c.RunUntil(() => Shown("Login/NameInput")));
             c.Login("bob", "bob123");
             Assert.True(Shown("Lobby/TC1") && Shown("Lobby/RT1"));
             Assert.False(Shown("Lobby/DC1"));
@@ -66,9 +70,6 @@ public class SessionTests
         using (Client c = new Client())
         {
             c.Enter("TC1");
-            Assert.NotEqual(string.Empty, c.Text("TC1/Timer"));
-            Assert.NotEqual(string.Empty, c.Text("TC1/RoomID"));
-            Assert.Equal("100000", c.Text("TC1/Balance"));
             Assert.False(Shown("Lobby"));
 
             Assert.True(c.RunUntil(() => Interactable("Header/Close")));
@@ -86,7 +87,7 @@ public class SessionTests
         {
             c.Enter("TC1");
             GameServer.Settings settings = c.Server.Settings;
-            c.Server.Stop();
+            c.Server.Stop(killed: true);
             c.Server = new GameServer.Server(settings);
             c.Server.Start();
             Assert.True(c.RunUntil(() => Shown("RetryPanel") && Shown("Login/NameInput") && !Shown("Header")));
@@ -96,20 +97,31 @@ public class SessionTests
     }
 
     [Fact]
-    public void MuteSilencesTheGameAndRememberMeKeepsTheNameForTheNextStart()
+    public void MuteSilencesTheGamesSoundWhichComesBackInTheNextGameAndRememberMeKeepsTheName()
     {
-        using (Client c = new Client())
+        using (Client c = new Client(120))
         {
+            AudioSource placeBets = GameObject.Find("PLACE_BETS_TCSound").GetComponent<AudioSource>();
             c.Do("click Login/RememberMe");
-            c.Login("bob", "bob123");
+            c.Enter("TC1");
+            Assert.True(placeBets.isPlaying);
+            c.Do("click Header/Close");
+            placeBets.Stop();
+            c.Enter("STW1");
+            Assert.True(placeBets.isPlaying && !placeBets.mute);
+
             c.Do("click Header/Mute");
             Assert.Equal("Sound Off", c.Text("Header/Mute/Text"));
-            AudioManager.Instance.PlayEffects(AudioManager.Effects.WIN_RT);
-            Assert.False(GameObject.Find("WIN_RTSound").GetComponent<AudioSource>().isPlaying);
+            c.Do("click Header/Close");
+            placeBets.Stop();
+            c.Enter("TC1");
+            Assert.False(placeBets.isPlaying);
+            Assert.True(placeBets.mute);
+            Assert.Equal("Sound Off", c.Text("Header/Mute/Text"));
 
             Restart();
             Assert.True(c.RunUntil(() => SFSConnect.IsConnected && Interactable("Login/LoginButton")));
-            Assert.Equal("bob", GameObject.Find("Login/NameInput").GetComponent<InputField>().text);
+            Assert.Equal("alice", GameObject.Find("Login/NameInput").GetComponent<InputField>().text);
         }
     }
 

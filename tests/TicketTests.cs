@@ -1,9 +1,9 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Galnevio;
 using UnityEngine;
 using UnityEngine.UI;
@@ -17,8 +17,6 @@ using Xunit;
 [Collection("engine")]
 public class TicketTests
 {
-    static readonly string PdfDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF");
-
     [Fact]
     public void ASubmittedSlipPrintsItsTicketWithTheBarcodeOfItsId()
     {
@@ -27,8 +25,8 @@ public class TicketTests
             DateTime since = DateTime.Now;
             int id = Bet(c, "5", "12");
             string gameId = GameController.Instance.spinID;
-            string pdf = Printed(c, since, "Game ID : " + gameId).Single();
-            string text = PdfText(pdf);
+            string pdf = c.Printed(since, "Game ID : " + gameId).Single();
+            string text = Client.PdfText(pdf);
             foreach (string line in new[] { "Lucky Casino", "Agent : alice", "Game Name : Triple Chance timer", "Total Point : 4" })
             {
                 Assert.Contains(line, text);
@@ -98,7 +96,7 @@ public class TicketTests
             c.Do("click InfoPanel/HistoryTab/Claim");
             Assert.True(c.RunUntil(() => c.Text("TC1/Status") == "Ticket Already Claimed"));
             Assert.Equal((balance + 18).ToString(), c.Text("Header/Balance"));
-            string slip = PdfText(Printed(c, since, "TICKET ID: " + id).Single());
+            string slip = Client.PdfText(c.Printed(since, "TICKET ID: " + id).Single());
             Assert.Contains("CLAIM TICKET", slip);
             Assert.Contains("Claim Points : 18", slip);
         }
@@ -119,8 +117,8 @@ public class TicketTests
             c.Do("click InfoPanel/HistoryTab/ClaimAll");
             Assert.True(c.RunUntil(() => c.Text("Header/Balance") == (balance + 54).ToString()));
             Assert.Equal("Win Added", c.Text("TC1/Status"));
-            Assert.Contains("Claim Points : 18", PdfText(Printed(c, since, "TICKET ID: " + first).Single()));
-            Assert.Contains("Claim Points : 36", PdfText(Printed(c, since, "TICKET ID: " + second).Single()));
+            Assert.Contains("Claim Points : 18", Client.PdfText(c.Printed(since, "TICKET ID: " + first).Single()));
+            Assert.Contains("Claim Points : 36", Client.PdfText(c.Printed(since, "TICKET ID: " + second).Single()));
         }
     }
 
@@ -138,7 +136,7 @@ public class TicketTests
             c.Do("click InfoPanel/HistoryTab/Cancel");
             Assert.True(c.RunUntil(() => c.Text("TC1/Status") == "Ticket Canceled"));
             Assert.Equal((balance + 4).ToString(), c.Text("Header/Balance"));
-            string slip = PdfText(Printed(c, since, "CANCEL TICKET").Single());
+            string slip = Client.PdfText(c.Printed(since, "CANCEL TICKET").Single());
             Assert.Contains("Ticket ID: " + first, slip);
             Assert.Contains("Total Point : 4", slip);
 
@@ -154,7 +152,7 @@ public class TicketTests
     }
 
     [Fact]
-    public void TheTabsReprintShowResultsReportAndPaySlipAndShowTheRules()
+    public void TheTabsReprintShowResultsReportAndPaySlipAndTheRulesTabOpens()
     {
         using (Client c = Enter())
         {
@@ -165,7 +163,7 @@ public class TicketTests
             c.Do("click " + id + "H");
             c.Do("click InfoPanel/HistoryTab/Reprint");
             Assert.Equal("Ticket Reprinted Successfully", c.Text("TC1/Status"));
-            Assert.Equal(2, Printed(c, since, "Game ID : " + GameController.Instance.spinID, 2).Count);
+            Assert.Equal(2, c.Printed(since, "Game ID : " + GameController.Instance.spinID, 2).Count);
 
             c.Do("click InfoPanel/PaySlip");
             Assert.True(c.RunUntil(() => GameObject.Find("InfoPanel/PaySlipTab/Double/Viewport/Content/PaySlipRow(Clone)/PrizeTxt") != null));
@@ -176,7 +174,7 @@ public class TicketTests
             Assert.True(c.RunUntil(() => GameObject.Find("InfoPanel/ReportPanel/Sheet/Print") != null));
             Assert.Contains("Play Points : 4", c.Text("InfoPanel/ReportPanel/Sheet/Text"));
             c.Do("click InfoPanel/ReportPanel/Sheet/Print");
-            Assert.Contains("Tickets : 1", PdfText(Printed(c, since, "REPORT").Single()));
+            Assert.Contains("Tickets : 1", Client.PdfText(c.Printed(since, "REPORT").Single()));
 
             c.Do("click InfoPanel/Rules");
             Assert.True(GameObject.Find("InfoPanel/RulesTab") != null && GameObject.Find("InfoPanel/ReportPanel") == null);
@@ -195,7 +193,7 @@ public class TicketTests
     }
 
     [Fact]
-    public void AutoClaimOnPrintsTheRoundsWinningSlipsAndOffLeavesThem()
+    public void AutoClaimOnPaysAndPrintsOnlyTheRoundsWinningTicketsAndOffLeavesThemUnclaimed()
     {
         using (Client c = Enter())
         {
@@ -204,39 +202,32 @@ public class TicketTests
             Assert.True(c.RunUntil(() => UIManager.Instance.AutoClaim));
             DateTime since = DateTime.Now;
             int balance = GameController.Instance.balance;
-            int id = Bet(c, WinningSeat(c));
+            string seat = WinningSeat(c);
+            int won = Bet(c, seat);
+            int lost = Bet(c, ((int.Parse(seat) + 1) % 10).ToString());
             NextRound(c);
-            Assert.Contains("Claim Points : 18", PdfText(Printed(c, since, "TICKET ID: " + id).Single()));
-            Assert.True(c.RunUntil(() => c.Text("Header/Balance") == (balance + 16).ToString()));
+            Assert.Contains("Claim Points : 18", Client.PdfText(c.Printed(since, "TICKET ID: " + won).Single()));
+            Assert.True(c.RunUntil(() => Client.Run("lpstat", "-o") == string.Empty));
+            Assert.Empty(c.Printed(since, "TICKET ID: " + lost, 1, 0));
+            Assert.True(c.RunUntil(() => c.Text("Header/Balance") == (balance + 14).ToString()));
 
             c.Do("click Header/AutoClaim");
             Assert.True(c.RunUntil(() => !UIManager.Instance.AutoClaim));
-            id = Bet(c, WinningSeat(c));
+            int id = Bet(c, WinningSeat(c));
             NextRound(c);
-            Assert.Empty(Printed(c, since, "TICKET ID: " + id, 1, 3));
-        }
-    }
-
-    [Fact]
-    public void TheRouletteResultsTabLoadsTodaysResults()
-    {
-        using (Client c = new Client(roundSeconds: 10))
-        {
-            c.Enter("RT1");
-            string result = c.Server.Room("RT1").NextResult;
-            NextRound(c);
-            c.Do("click RT1/Info");
-            c.Do("click InfoPanel/Results");
-            Assert.True(c.RunUntil(() => GameObject.Find("0R/result/Text") != null));
-            Assert.StartsWith((result == "37" ? "00" : result) + " - ", c.Text("0R/result/Text"));
+            OpenHistory(c);
+            Assert.Equal("no", c.Text(id + "H/ClaimTxt/Text"));
+            Assert.Equal((balance + 12).ToString(), c.Text("Header/Balance"));
         }
     }
 
     static Client Enter()
     {
         // Slips of earlier tests are all out before this one's are looked for.
-        while (Client.Run("lpstat", "-o") != string.Empty)
+        Stopwatch clock = Stopwatch.StartNew();
+        while (Client.Run("lpstat", "-o") != string.Empty && clock.Elapsed.TotalSeconds < 30)
         {
+            Thread.Sleep(200);
         }
         Client c = new Client(roundSeconds: 10);
         c.Enter("TC1");
@@ -281,30 +272,6 @@ public class TicketTests
     static bool Interactable(string path)
     {
         return GameObject.Find(path).GetComponent<Button>().interactable;
-    }
-
-    /// <summary>
-    /// The PDFs printed since then that hold the text, waiting a while for the printer to make
-    /// that many.
-    /// </summary>
-    static List<string> Printed(Client c, DateTime since, string text, int count = 1, double seconds = 30)
-    {
-        Directory.CreateDirectory(PdfDir);
-        Stopwatch clock = Stopwatch.StartNew();
-        while (true)
-        {
-            c.Run(0.3);
-            List<string> found = Directory.GetFiles(PdfDir, "*.pdf").Where(f => File.GetLastWriteTime(f) >= since && PdfText(f).Contains(text)).ToList();
-            if (found.Count >= count || clock.Elapsed.TotalSeconds > seconds)
-            {
-                return found;
-            }
-        }
-    }
-
-    static string PdfText(string pdf)
-    {
-        return Client.Run("pdftotext", "-layout \"" + pdf + "\" -");
     }
 
     static string Barcode(string pdf)

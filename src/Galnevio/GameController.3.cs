@@ -832,15 +832,15 @@ namespace Galnevio
         }
 
         /// <summary>
-        /// Prints every history entry of the round in the member gameID, numbering them in the
-        /// order they occur. The local gameID inside loadData is a different variable.
+        /// Prints the paid tickets (won, not cancelled) of the round in the member gameID, numbering
+        /// them in the order they occur. The local gameID inside loadData is a different variable.
         /// </summary>
         void PrintTickets(PrintType printType)
         {
             int index = 0;
             foreach (GameHistory gH in gameHistory)
             {
-                if (gH.gameId == gameID)
+                if (gH.gameId == gameID && gH.winChips > 0 && !gH.cancelled)
                 {
                     UIManager.Instance.printJob.CreateData(gH, printType, index);
                     index++;

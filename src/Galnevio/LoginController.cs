@@ -160,9 +160,9 @@ namespace Galnevio
 
     void OnLobbyDataRecieved(string username, string balance, string rooms)
     {
-      // Rooms arrive comma-separated and are appended; nothing here clears or deduplicates
-      // assginedGames.
+      // Rooms arrive comma-separated and replace the previous login's assginedGames.
       var rmArray = rooms.Split(',');
+      GameController.Instance.assginedGames.Clear();
       foreach (var room in rmArray)
       {
         GameController.Instance.assginedGames.Add(room);

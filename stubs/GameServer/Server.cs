@@ -110,8 +110,8 @@ namespace GameServer
             clock = Background(ClockLoop, "round clock");
         }
 
-        /// <summary>Sends "stop" to the players in game rooms, then closes every connection.</summary>
-        public void Stop()
+        /// <summary>Sends "stop" to the players in game rooms unless it goes down as a killed server does, then closes every connection.</summary>
+        public void Stop(bool killed = false)
         {
             if (!running)
             {
@@ -123,7 +123,7 @@ namespace GameServer
             List<Session> sessions;
             lock (Sync)
             {
-                foreach (GameRoom room in Rooms)
+                foreach (GameRoom room in killed ? new List<GameRoom>() : Rooms)
                 {
                     foreach (Session user in room.Users)
                     {
