@@ -362,19 +362,6 @@ namespace UnityEngine
             return c;
         }
 
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            if (!Engine.Send(this, methodName, value))
-            {
-                Debug.LogError("SendMessage " + methodName + " has no receiver on " + name + "!");
-            }
-        }
-
         public static GameObject Find(string name)
         {
             if (string.IsNullOrEmpty(name))
