@@ -113,10 +113,10 @@ public class CardGameTests
     [InlineData("FC1")]
     public void TheDrawnCardTurnsInIsHighlightedPaysAndEnteringAgainShowsIt(string game)
     {
-        using (Client c = new Client(15))
+        using (Client c = new Client(12))
         {
             GameRoom room = c.Server.Room(game);
-            Assert.True(c.RunUntil(() => room.SecondsLeft > 11, 30));
+            Assert.True(c.RunUntil(() => room.SecondsLeft > 10, 30));
             c.Enter(game);
             // With auto claim on, a win is paid into the balance when the round settles.
             Assert.True(c.RunUntil(() => GameObject.Find("Header/AutoClaim").GetComponent<Toggle>().interactable));

@@ -169,10 +169,10 @@ public class NumberGameTests
     public void TheReelsTurnToTheDrawnNumberItIsHighlightedPaysAndEnteringAgainShowsIt(string game)
     {
         // STW1 shows the win 11 s after the draw; its longer round leaves time to enter again.
-        using (Client c = new Client(game == "STW1" ? 20 : 15))
+        using (Client c = new Client(game == "STW1" ? 16 : 12))
         {
             GameRoom room = c.Server.Room(game);
-            Assert.True(c.RunUntil(() => room.SecondsLeft > 11, 30));
+            Assert.True(c.RunUntil(() => room.SecondsLeft > 10, 30));
             c.Enter(game);
             // Auto claim pays a win at once; the box is locked until the server has answered.
             Assert.True(c.RunUntil(() => GameObject.Find("Header/AutoClaim").GetComponent<Toggle>().interactable, 5));

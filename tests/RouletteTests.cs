@@ -84,10 +84,10 @@ public class RouletteTests
     [Fact]
     public void TheBallRunsToTheDrawnNumberShownInItsColourMarkedAndPaidAndEnteringAgainShowsIt()
     {
-        using (Client c = new Client(16))
+        using (Client c = new Client(14))
         {
             GameRoom room = c.Server.Room("RT1");
-            Assert.True(c.RunUntil(() => room.SecondsLeft > 13, 30));
+            Assert.True(c.RunUntil(() => room.SecondsLeft > 12, 30));
             c.Enter("RT1");
             GameR view = UIManager.Instance.game.GetComponent<GameR>();
             BallR ball = view.wheel.GetComponent<WheelR1>().ball;
