@@ -115,7 +115,7 @@ public sealed class Client : IDisposable
         return lobby != null && lobby.transform.childCount > 1;
     }
 
-    static bool Interactable(string path)
+    public static bool Interactable(string path)
     {
         GameObject button = GameObject.Find(path);
         return button != null && button.GetComponent<Button>().interactable;

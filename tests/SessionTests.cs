@@ -72,7 +72,7 @@ public class SessionTests
             c.Enter("TC1");
             Assert.False(Shown("Lobby"));
 
-            Assert.True(c.RunUntil(() => Interactable("Header/Close")));
+            Assert.True(c.RunUntil(() => Client.Interactable("Header/Close")));
             c.Do("click Header/Close");
             Assert.True(c.RunUntil(() => Shown("Lobby/TC1") && !Shown("TC1/Timer")));
             c.Do("click Header/Logout");
@@ -91,7 +91,7 @@ public class SessionTests
             c.Server = new GameServer.Server(settings);
             c.Server.Start();
             Assert.True(c.RunUntil(() => Shown("RetryPanel") && Shown("Login/NameInput") && !Shown("Header")));
-            Assert.True(c.RunUntil(() => Interactable("Login/LoginButton") && !Shown("RetryPanel"), 15));
+            Assert.True(c.RunUntil(() => Client.Interactable("Login/LoginButton") && !Shown("RetryPanel"), 15));
             c.Login();
         }
     }
@@ -120,7 +120,7 @@ public class SessionTests
             Assert.Equal("Sound Off", c.Text("Header/Mute/Text"));
 
             Restart();
-            Assert.True(c.RunUntil(() => SFSConnect.IsConnected && Interactable("Login/LoginButton")));
+            Assert.True(c.RunUntil(() => SFSConnect.IsConnected && Client.Interactable("Login/LoginButton")));
             Assert.Equal("alice", GameObject.Find("Login/NameInput").GetComponent<InputField>().text);
         }
     }
@@ -168,11 +168,5 @@ public class SessionTests
     static bool Shown(string path)
     {
         return GameObject.Find(path) != null;
-    }
-
-    static bool Interactable(string path)
-    {
-        GameObject button = GameObject.Find(path);
-        return button != null && button.GetComponent<Button>().interactable;
     }
 }

@@ -123,11 +123,14 @@ namespace GameServer
             List<Session> sessions;
             lock (Sync)
             {
-                foreach (GameRoom room in killed ? new List<GameRoom>() : Rooms)
+                foreach (GameRoom room in Rooms)
                 {
                     foreach (Session user in room.Users)
                     {
-                        user.SendExt("stop", new SFSObject());
+                        if (!killed)
+                        {
+                            user.SendExt("stop", new SFSObject());
+                        }
                     }
                 }
                 sessions = Sessions.ToList();
