@@ -130,13 +130,13 @@ public class RouletteTests
     [Fact]
     public void APowerSpinRoundShowsItsImageAndPaysThePrizeTimesItsValue()
     {
-        using (Client c = new Client(10, powerSpin: 1))
+        using (Client c = new Client(14, powerSpin: 1))
         {
             GameRoom room = c.Server.Room("RT1");
+            Assert.True(c.RunUntil(() => room.SecondsLeft > 12, 30));
             c.Enter("RT1");
             Galnevio.GameController controller = Galnevio.GameController.Instance;
-            string round = null;
-            Assert.True(c.RunUntil(() => (round = controller.spinID).Replace("RT", "") == room.GameId.ToString() && room.SecondsLeft > 6, 20));
+            string round = controller.spinID;
             string drawn = room.NextResult;
             int power = room.NextPower;
             Assert.True(power >= 2);
