@@ -153,8 +153,10 @@ public class RouletteTests
             c.Do("click InfoPanel/Results");
             Assert.True(c.RunUntil(() => GameObject.Find("0R/result/Text") != null));
             Assert.Equal(Shown(drawn) + " - " + power + "X", c.Text("0R/result/Text"));
+            // The history marks the tickets of the client's open round, so it is loaded once the next one opens.
+            Assert.True(c.RunUntil(() => controller.spinID != round, 20));
             c.Do("click InfoPanel/History");
-            Assert.True(c.RunUntil(() => GameObject.Find(ticket + "H") != null && controller.spinID != round));
+            Assert.True(c.RunUntil(() => GameObject.Find(ticket + "H") != null));
             Assert.Equal(won, c.Text(ticket + "H/WonTxt/Text"));
             Assert.Equal(drawn + " -" + power + "X", c.Text(ticket + "H/ResultTxt/Text"));
             DateTime start = DateTime.Now;
