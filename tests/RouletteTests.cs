@@ -149,12 +149,12 @@ public class RouletteTests
             string won = (360 * power).ToString();
             Assert.True(c.RunUntil(() => c.Text("RT1/Win") == won, 20));
 
+            // The history marks the tickets of the client's open round, so it is loaded once the next one opens.
+            Assert.True(c.RunUntil(() => controller.spinID != round, 20));
             c.Do("click RT1/Info");
             c.Do("click InfoPanel/Results");
             Assert.True(c.RunUntil(() => GameObject.Find("0R/result/Text") != null));
             Assert.Equal(Shown(drawn) + " - " + power + "X", c.Text("0R/result/Text"));
-            // The history marks the tickets of the client's open round, so it is loaded once the next one opens.
-            Assert.True(c.RunUntil(() => controller.spinID != round, 20));
             c.Do("click InfoPanel/History");
             Assert.True(c.RunUntil(() => GameObject.Find(ticket + "H") != null));
             Assert.Equal(won, c.Text(ticket + "H/WonTxt/Text"));
