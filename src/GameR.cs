@@ -328,6 +328,14 @@ public class GameR : MonoBehaviour, GameCentre
     #region Local Methods
     private void OnError(Exception obj)
     {
+        if (obj is MaxLimitReachedException)
+        {
+            UpdateStatusMsg(Constants.MAX_LIMIT_REACHED);
+        }
+        else if (obj is NotEnoughCoinsException)
+        {
+            UpdateStatusMsg(Constants.NOT_ENOUGH_COINS);
+        }
     }
 
     public int singleBetWinChips { get; set; }
@@ -459,7 +467,7 @@ public class GameR : MonoBehaviour, GameCentre
     /// </summary>
     private void Update()
     {
-        if (Input.GetKey(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             Quit();
         }

@@ -85,7 +85,7 @@ public class InfoPanel : MonoBehaviour
         {
             if (currentpageNumber < totalPages && currentpageNumber > 0)
             {
-                currentOffset += 100;
+                currentOffset += 200;
                 currentpageNumber++;
             }
         }
@@ -94,7 +94,7 @@ public class InfoPanel : MonoBehaviour
             if (currentpageNumber > 0 && currentpageNumber <= totalPages)
             {
                 Debug.Log(currentpageNumber + " page no " + totalCurrentEntry);
-                currentOffset -= 100;
+                currentOffset -= 200;
                 currentpageNumber--;
             }
         }
@@ -163,6 +163,13 @@ public class InfoPanel : MonoBehaviour
             yield return null;
         }
         data = jsonData(url);
+        if (!string.IsNullOrEmpty(url.error))
+        {
+            blocker.SetActive(false);
+            gameHistoryloadingPanel.SetActive(false);
+            historyViewButton.interactable = true;
+            yield break;
+        }
         var urlData = SFSLitJson.JsonMapper.ToObject(data);
         string gameID = string.Empty;
         GameController.Instance.gameHistory.Clear();
@@ -399,6 +406,7 @@ public class InfoPanel : MonoBehaviour
         pageNumberTxt.text = currentpageNumber.ToString();
 
         blocker.SetActive(false);
+        historyViewButton.interactable = true;
         PrepareGameHistory();
     }
     public List<Bets> sort(List<Bets> list)
@@ -602,6 +610,12 @@ public class InfoPanel : MonoBehaviour
         Debug.Log(url.url);
         resulthistory.Clear();
         data = jsonData(url);
+        if (!string.IsNullOrEmpty(url.error))
+        {
+            resultLoadingPanel.SetActive(false);
+            resultViewBtn.interactable = true;
+            yield break;
+        }
         var urlData = SFSLitJson.JsonMapper.ToObject(data);
 
         totalCurrentEntry = 0;
@@ -700,10 +714,10 @@ public class InfoPanel : MonoBehaviour
         if (selectedTicket != string.Empty && selectedTicket != null)
         {
             GameController controller = GameController.Instance;
-            selectedTicket = selectedTicket.Substring(0, selectedTicket.Length - 1);//remove last letter
+            string ticket = selectedTicket.Substring(0, selectedTicket.Length - 1);//remove last letter
             foreach (var GH in controller.gameHistory)
             {
-                if (GH.ticketId == int.Parse(selectedTicket))
+                if (GH.ticketId == int.Parse(ticket))
                 {
                     if (GH.gameId != controller.spinID)
                     {
@@ -762,12 +776,12 @@ public class InfoPanel : MonoBehaviour
     {
         if (selectedTicket != string.Empty && selectedTicket != null)
         {
-            selectedTicket = selectedTicket.Substring(0, selectedTicket.Length - 1);//remove last letter
+            string ticket = selectedTicket.Substring(0, selectedTicket.Length - 1);//remove last letter
             if (UIManager.Instance.Print && GameController.Instance.gameHistory.Count > 0)
             {
                 foreach (var GH in GameController.Instance.gameHistory)
                 {
-                    if (GH.ticketId == int.Parse(selectedTicket))
+                    if (GH.ticketId == int.Parse(ticket))
                     {
                         UIManager.Instance.UpdateStatusMsg("Ticket Reprinted Successfully");
                         UIManager.Instance.printJob.CreateData(GH, PrintType.REPRINT, 0);
@@ -792,18 +806,21 @@ public class InfoPanel : MonoBehaviour
     {
         if (selectedTicket != string.Empty && selectedTicket != null)
         {
-            selectedTicket = selectedTicket.Substring(0, selectedTicket.Length - 1);//remove last letter
-            Debug.Log(selectedTicket);
+            string ticket = selectedTicket.Substring(0, selectedTicket.Length - 1);//remove last letter
+            Debug.Log(ticket);
             var obj = new SFSObject();
             GameController controller = GameController.Instance;
             foreach (var GH in GameController.Instance.gameHistory)
             {
-                if (GH.ticketId == int.Parse(selectedTicket))
+                if (GH.ticketId == int.Parse(ticket))
                 {
                     Debug.Log(GH.gameId + " " + GameController.Instance.spinID);
                     if (GH.gameId == GameController.Instance.spinID)
                     {
                         long.TryParse(GH.ticketId.ToString(), out ticketID);
+                        obj.PutLong("ticket_id", ticketID);
+                        obj.PutUtfString("cmd", "delete");
+                        SFSConnect.Instance.SendExtensionRequest("PRINTER_DELETE", obj);
                     }
                     else
                     {
@@ -811,9 +828,6 @@ public class InfoPanel : MonoBehaviour
                     }
                 }
             }
-            obj.PutLong("ticket_id", ticketID);
-            obj.PutUtfString("cmd", "delete");
-            SFSConnect.Instance.SendExtensionRequest("PRINTER_DELETE", obj);
         }
     }
 
@@ -952,6 +966,7 @@ public class InfoPanel : MonoBehaviour
                 }
             }
             Debug.Log(sel + " selected bet");
+            if (gName == null) return;
             betDetailsConstant.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().localPosition = new Vector3(0f, 0f, 0f);
             foreach (Bets bet in gName.BetS)
             {
@@ -1239,7 +1254,7 @@ public class InfoPanel : MonoBehaviour
         }
         Vector2 DefaultSlotSize = new Vector2(gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta.x, 50f);
         Debug.Log("count: " + gameHistoryList.Count);
-        gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(DefaultSlotSize.x, DefaultSlotSize.y * (gameHistoryList.Count + gameHistoryList.Count * 10));
+        gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(DefaultSlotSize.x, DefaultSlotSize.y * gameHistoryList.Count + gameHistoryList.Count * 10);
         GameController gController = GameController.Instance;
         allClaimButtonGH.interactable = false; detailsButtonGH.interactable = false;
         if (gameHistoryList.Count > 0)
@@ -1638,7 +1653,7 @@ public class InfoPanel : MonoBehaviour
                             }
                             else
                             {
-                                gameHistory.transform.Find("ResultTxt").GetChild(0).GetComponent<Text>().text = gameHistoryListt.luckyNo + " -" + gameHistoryListt.bonusSpinVal + "X";
+                                gameHistory.transform.Find("ResultTxt").GetChild(0).GetComponent<Text>().text = (gameHistoryListt.luckyNo == "37" ? "00" : gameHistoryListt.luckyNo) + " -" + gameHistoryListt.bonusSpinVal + "X";
                             }
                             gameHistory.transform.Find("DrawTimeTxt").GetChild(0).GetComponent<Text>().text = gameHistoryListt.drawT;
                         }

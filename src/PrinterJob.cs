@@ -1109,12 +1109,14 @@ public class PrinterJob : MonoBehaviour
         float leftMargin = ev.MarginBounds.Left-90;
         float topMargin = ev.MarginBounds.Top-100;
         string line = null;
+        printFont?.Dispose();
         printFont = new Font("Arial", 8);
         linesPerPage = ev.MarginBounds.Height / printFont.GetHeight(ev.Graphics);
 
         while (count < linesPerPage && ((line = streamDataReader.ReadLine()) != null))
         {
             yPos = topMargin + (count * printFont.GetHeight(ev.Graphics));
+            printFont.Dispose();
 
             if (count == 1)
             {
@@ -1125,6 +1127,7 @@ public class PrinterJob : MonoBehaviour
                 printFont = new Font("Arial", 8, FontStyle.Regular);
 
             ev.Graphics.DrawString(line, printFont, Brushes.Black, leftMargin, yPos, new StringFormat());
+            printFont.Dispose();
             printFont = new Font("Arial", 8);
             count++;
         }
@@ -1152,12 +1155,14 @@ public class PrinterJob : MonoBehaviour
         float leftMargin = ev.MarginBounds.Left-90;
         float topMargin = ev.MarginBounds.Top-100;
         string line = null;
+        printFont?.Dispose();
         printFont = new Font("Arial", 8);
         linesPerPage = ev.MarginBounds.Height / printFont.GetHeight(ev.Graphics);
 
         while (count < linesPerPage && ((line = streamDataReader.ReadLine()) != null))
         {
             yPos = topMargin + (count * printFont.GetHeight(ev.Graphics));
+            printFont.Dispose();
 
             // The second text line (header2) is drawn at 15 pt. The extra count++ moves every
             // later line down one more 8 pt slot, so the large line does not overlap the next one.
@@ -1170,6 +1175,7 @@ public class PrinterJob : MonoBehaviour
                 printFont = new Font("Arial", 8, FontStyle.Regular);
 
             ev.Graphics.DrawString(line, printFont, Brushes.Black, leftMargin, yPos, new StringFormat());
+            printFont.Dispose();
             printFont = new Font("Arial", 8);
             count++;
         }

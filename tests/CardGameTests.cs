@@ -55,6 +55,16 @@ public class CardGameTests
             Assert.Equal("0", c.Text(game + "/InPlay"));
             Assert.Equal("100000", c.Text(game + "/Balance"));
 
+            // Doubling stops at a card that would pass the limit; the cards doubled before it are paid for.
+            c.Do("click " + game + "/Board/00");
+            c.Do("click " + game + "/Chip5000");
+            c.Do("click " + game + "/Board/01");
+            c.Do("click " + game + "/Chip10");
+            c.Do("click " + game + "/Board/01");
+            c.Do("click " + game + "/Double");
+            Assert.Equal(int.Parse(c.Text("00/Value")) + int.Parse(c.Text("01/Value")), int.Parse(c.Text(game + "/InPlay")));
+            c.Do("click " + game + "/Clear");
+
             c.Do("click " + game + "/Chip5000");
             for (int i = 0; i < 3; i++)
             {
@@ -129,6 +139,7 @@ public class CardGameTests
             Assert.True(c.RunUntil(() => c.Text(game + "/Status").StartsWith("Bet Saved")));
             Assert.Equal("99900", c.Text(game + "/Balance"));
             string round = c.Text(game + "/RoomID");
+            string drawTime = c.Text(game + "/DrawTime");
 
             string card = Card(game, drawn);
             Assert.True(c.RunUntil(() => GameObject.Find(game + "/Result") != null && c.Text(game + "/Result") == card, 40));
@@ -143,6 +154,7 @@ public class CardGameTests
             string balance = (99900 + int.Parse(win)).ToString();
             Assert.Equal(balance, c.Text(game + "/Balance"));
             Assert.NotEqual(round, c.Text(game + "/RoomID"));
+            Assert.NotEqual(drawTime, c.Text(game + "/DrawTime"));
 
             // Entering again, the timer runs and the drawn card is in the history.
             c.Do("click Header/Close");

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Threading;
 using Galnevio;
 using UnityEngine;
@@ -59,19 +60,26 @@ public class TicketTests
 
             // Past 200 tickets a second page opens; these slips are not printed.
             UIManager.Instance.Print = false;
-            for (int i = 0; i < 200; i++)
+            for (int i = 0; i < 201; i++)
             {
                 c.Do("click 5");
                 c.Do("click TC1/Bet");
             }
-            Assert.True(c.RunUntil(() => GameController.Instance.ticketID == (id + 200).ToString()));
+            Assert.True(c.RunUntil(() => GameController.Instance.ticketID == (id + 201).ToString()));
             OpenHistory(c);
             Assert.True(Interactable("InfoPanel/HistoryTab/Next"));
             c.Do("click InfoPanel/HistoryTab/Next");
             Assert.True(c.RunUntil(() => c.Text("InfoPanel/HistoryTab/Page") == "2"));
             Assert.True(Interactable("InfoPanel/HistoryTab/Prev") && !Interactable("InfoPanel/HistoryTab/Next"));
-            Assert.NotNull(GameObject.Find((id + 100) + "H"));
-            Assert.Null(GameObject.Find((id + 101) + "H"));
+            Assert.NotNull(GameObject.Find((id + 1) + "H"));
+            Assert.Null(GameObject.Find((id + 2) + "H"));
+
+            // The date search runs again, and a request that fails ends its loading.
+            c.Do("click InfoPanel/HistoryTab/View");
+            Assert.True(c.RunUntil(() => GameObject.Find("InfoPanel/HistoryTab/Loading") == null && Interactable("InfoPanel/HistoryTab/View")));
+            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:1");
+            c.Do("click InfoPanel/HistoryTab/View");
+            Assert.True(c.RunUntil(() => GameObject.Find("InfoPanel/HistoryTab/Loading") == null && Interactable("InfoPanel/HistoryTab/View")));
         }
     }
 
@@ -80,11 +88,14 @@ public class TicketTests
     {
         using (Client c = Enter())
         {
-            int id = Bet(c, WinningSeat(c));
+            string seat = WinningSeat(c);
+            int id = Bet(c, seat);
             OpenHistory(c);
             c.Do("click " + id + "H");
             c.Do("click InfoPanel/HistoryTab/Claim");
             Assert.Equal("Last Spin Can't Be Claimed", c.Text("TC1/Status"));
+            c.Do("click InfoPanel/HistoryTab/Details");
+            Assert.NotNull(GameObject.Find("InfoPanel/BetDetails/Bets/Viewport/Content/" + seat + "D"));
 
             NextRound(c);
             DateTime since = DateTime.Now;

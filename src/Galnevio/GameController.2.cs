@@ -530,8 +530,7 @@ namespace Galnevio
                                     case UIManager.GameType.Game16C:
                                         inPlay = 0;
                                         {
-                                            // This branch does not read next_spin, so the draw
-                                            // time shown comes from the value kept from earlier.
+                                            nextSpin = dt.GetText("next_spin");
                                             if (UIManager.Instance.game.GetComponent<GameJoker16C>().FirstGame)
                                             {
                                                 UIManager.Instance.game.GetComponent<GameJoker16C>().FirstGame = false;
@@ -577,6 +576,7 @@ namespace Galnevio
                                     case UIManager.GameType.Game52C:
                                         inPlay = 0;
                                         {
+                                            nextSpin = dt.GetText("next_spin");
                                             if (UIManager.Instance.game.GetComponent<Game52C>().FirstGame)
                                             {
                                                 UIManager.Instance.game.GetComponent<Game52C>().FirstGame = false;

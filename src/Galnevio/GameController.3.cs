@@ -306,6 +306,7 @@ namespace Galnevio
                     break;
                 case UIManager.GameType.Game16C:
                     inPlay = 0;
+                    nextSpin = dt.GetText("next_spin");
                     if (UIManager.Instance.game.GetComponent<GameJoker16C>().FirstGame)
                     {
                         UIManager.Instance.game.GetComponent<GameJoker16C>().FirstGame = false;
@@ -351,6 +352,7 @@ namespace Galnevio
 
                 case UIManager.GameType.Game52C:
                     inPlay = 0;
+                    nextSpin = dt.GetText("next_spin");
                     if (UIManager.Instance.game.GetComponent<Game52C>().FirstGame)
                     {
                         UIManager.Instance.game.GetComponent<Game52C>().FirstGame = false;

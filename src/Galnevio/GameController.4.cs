@@ -127,10 +127,11 @@ namespace Galnevio
             catch (Exception e)
             {
                 onError(e);
+                return RandomBet.NONE;
             }
             
             // The result reads chipsRequired and tempBetInfo as they stand when the try block
-            // ends, including when it ended through onError.
+            // ends.
             if (chipsRequired <= (balance + netWorth))
             {
                 return RandomBet.FULL;
@@ -821,16 +822,16 @@ namespace Galnevio
                         Debug.Log($"doubledChips: {doubledChips},tripleBetLimit: {tripleBetLimit}");
                         switch (UIManager.Instance.gameType)
                         {
-                            // In these two games one seat over 10000 throws
-                            // MaxLimitReachedException and ends the whole request through onError,
-                            // instead of skipping that seat.
+                            // In these two games a seat over 10000 ends the doubling there, and
+                            // once the seats before it are charged MaxLimitReachedException
+                            // reaches onError.
                             case UIManager.GameType.GameJJ1:
                                 if (doubledChips > 10000)
-                                    throw new MaxLimitReachedException();
+                                    seatChipsExceedsLimit = true;
                                 break;
                             case UIManager.GameType.Game16C:
                                 if (doubledChips > 10000)
-                                    throw new MaxLimitReachedException();
+                                    seatChipsExceedsLimit = true;
                                 break;
                             // Roulette skips only the seat whose doubled stake would exceed 5000.
                             // The other seats are still doubled.
@@ -880,6 +881,9 @@ namespace Galnevio
                         else
                         {
                             chipsExceedsLimit = seatChipsExceedsLimit;
+                            if (UIManager.Instance.gameType == UIManager.GameType.GameJJ1 ||
+                                UIManager.Instance.gameType == UIManager.GameType.Game16C)
+                                break;
                         }
                     }
 
@@ -900,12 +904,14 @@ namespace Galnevio
                         case UIManager.GameType.GameJJ1:
                         {
                             UIManager.Instance.game.GetComponent<GameJoker>().UpdateTotalBalanceGroup();
+                            if (chipsExceedsLimit) throw new MaxLimitReachedException();
                             break;
                         }
 
                         case UIManager.GameType.Game16C:
                         {
                             UIManager.Instance.game.GetComponent<GameJoker16C>().UpdateTotalBalanceGroup();
+                            if (chipsExceedsLimit) throw new MaxLimitReachedException();
                             break;
                         }
                     }

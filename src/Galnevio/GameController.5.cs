@@ -794,8 +794,8 @@ namespace Galnevio
         }
 
         /// <summary>
-        /// Needs five chips' worth of balance, then checks the current chip on each single-digit
-        /// seat "0" to "9". The first failing seat's exception is logged and rethrown to the
+        /// Needs five chips' worth of balance, then checks the current chip on each even ("E") or
+        /// odd single-digit seat. The first failing seat's exception is logged and rethrown to the
         /// caller.
         /// </summary>
         private void ValidateOEBet(int section, bool row, int tab, string name)
@@ -813,12 +813,12 @@ namespace Galnevio
                 if (name == "E")
                 {
                     item = i.ToString();
-                    list.Add(item);
+                    if (i % 2 == 0) list.Add(item);
                 }
                 else
                 {
                     item = i.ToString();
-                    list.Add(item);
+                    if (i % 2 != 0) list.Add(item);
                 }
             }
             foreach (string str2 in list)

@@ -731,7 +731,7 @@ namespace Galnevio
         {
             if (playstatus)
             {
-                // Previous random seats are cleared only when betArray has entries.
+                // Previous random seats are cleared and refunded only when betArray has entries.
                 if (betArray.Count > 0)
                 {
                     foreach (var item in prevBetSeatList)
@@ -739,6 +739,10 @@ namespace Galnevio
                         seatBetDict.Remove(item);
                         UpdateChipsOnSeat(item, 0);
                     }
+                    // The refund comes before the new charge, so the net change is the new total
+                    // minus prevRandBets. Refunding 60 and placing 80 leaves the balance down 20.
+                    balance += prevRandBets;
+                    inPlay -= prevRandBets;
                 }
 
                 ISFSObject _object = new SFSObject();
@@ -746,11 +750,6 @@ namespace Galnevio
                 _object.PutInt("section", section);
                 _object.PutInt("tab_index", tripleBetTabIndex);
                 _object.PutUtfString("cmd", "randomBet");
-
-                // The refund comes before the new charge, so the net change is the new total minus
-                // prevRandBets. Refunding 60 and placing 80 leaves the balance down 20.
-                balance += prevRandBets;
-                inPlay -= prevRandBets;
 
                 int total_bet = 0;
                 bool _limitmaxed = false;

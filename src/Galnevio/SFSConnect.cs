@@ -144,9 +144,9 @@ namespace Galnevio
 
     public void Connect()
     {
-      // Stored as seconds modulo 60. Example: start 10 and end 19 give 9, which is at least 8, so
-      // the connection is flagged slow.
-      conAttemptStartTime = Time.time % 60;
+      // Stored as seconds since the start. Example: start 55 and end 64 give 9, which is at least
+      // 8, so the connection is flagged slow.
+      conAttemptStartTime = Time.time;
       sfs.Connect(cfg);
     }
 
@@ -311,7 +311,7 @@ namespace Galnevio
 
     void OnConnection(BaseEvent evt)
     {
-      conAttemptEndTime = Time.time % 60;
+      conAttemptEndTime = Time.time;
       if ((bool) evt.Params["success"])
       {
         // Success resets the attempt count. On failure the retry panel shows only while under the
@@ -482,7 +482,7 @@ namespace Galnevio
     public void OnApplicationQuit()
     {
       // Listeners are removed before Disconnect so no handler runs during shutdown.
-      if (sfs.IsConnected)
+      if (sfs != null && sfs.IsConnected)
       {
         sfs.RemoveAllEventListeners();
         sfs.Disconnect();

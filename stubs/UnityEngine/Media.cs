@@ -50,6 +50,7 @@ namespace UnityEngine
         volatile bool done;
         string body = "";
         byte[] data = new byte[0];
+        string failure;
 
         public WWW(string url)
         {
@@ -70,6 +71,7 @@ namespace UnityEngine
             }
             catch (WebException e)
             {
+                failure = e.Message;
                 HttpWebResponse response = e.Response as HttpWebResponse;
                 if (response != null)
                 {
@@ -80,9 +82,10 @@ namespace UnityEngine
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
                 // Any other failure leaves the text empty.
+                failure = e.Message;
             }
             body = Encoding.UTF8.GetString(data);
             done = true;
@@ -101,6 +104,12 @@ namespace UnityEngine
         public string text
         {
             get { return done ? body : ""; }
+        }
+
+        // Null unless the request failed.
+        public string error
+        {
+            get { return done ? failure : null; }
         }
     }
 }

@@ -108,7 +108,7 @@ namespace UnityEngine
     public static class Input
     {
         // No keyboard: the player types commands instead (see Engine).
-        public static bool GetKey(KeyCode key)
+        public static bool GetKeyDown(KeyCode key)
         {
             return false;
         }
