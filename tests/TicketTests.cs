@@ -75,11 +75,12 @@ public class TicketTests
             Assert.Null(GameObject.Find((id + 2) + "H"));
 
             // The date search runs again, and a request that fails ends its loading.
+            Func<bool> searchEnded = () => !GameObject.Find("InfoPanel/HistoryTab/Loading") && Interactable("InfoPanel/HistoryTab/View");
             c.Do("click InfoPanel/HistoryTab/View");
-            Assert.True(c.RunUntil(() => GameObject.Find("InfoPanel/HistoryTab/Loading") == null && Interactable("InfoPanel/HistoryTab/View")));
+            Assert.True(c.RunUntil(searchEnded));
             WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:1");
             c.Do("click InfoPanel/HistoryTab/View");
-            Assert.True(c.RunUntil(() => GameObject.Find("InfoPanel/HistoryTab/Loading") == null && Interactable("InfoPanel/HistoryTab/View")));
+            Assert.True(c.RunUntil(searchEnded));
         }
     }
 
