@@ -326,13 +326,13 @@ public class GameR : MonoBehaviour, GameCentre
     #endregion
 
     #region Local Methods
-    private void OnError(Exception obj)
+    private void OnError(Exception e)
     {
-        if (obj is MaxLimitReachedException)
+        if (e is MaxLimitReachedException)
         {
             UpdateStatusMsg(Constants.MAX_LIMIT_REACHED);
         }
-        else if (obj is NotEnoughCoinsException)
+        else if (e is NotEnoughCoinsException)
         {
             UpdateStatusMsg(Constants.NOT_ENOUGH_COINS);
         }
@@ -484,8 +484,8 @@ public class GameR : MonoBehaviour, GameCentre
     {
         // Maps the seconds left onto a 119-second fill: 119 gives empty, 0 gives full, 60 gives
         // about 0.5.
-        float num = 119f - (float)progress;
-        TimerImage.fillAmount = num / 119f;
+        float elapsed = 119f - progress;
+        TimerImage.fillAmount = elapsed / 119f;
     }
     public void CloseWinDialog()
     {

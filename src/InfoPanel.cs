@@ -798,8 +798,7 @@ public class InfoPanel : MonoBehaviour
     }
     public static float Normalize(float current, float min, float max)
     {
-        float value = (current - min) / (max - min);
-        return value;
+        return (current - min) / (max - min);
     }
 
     public void DeleteTicket()
@@ -1860,13 +1859,13 @@ public class InfoPanel : MonoBehaviour
     {
         var resulstV = string.Empty;
         var resulstS = string.Empty;
-        var test1 = data.Substring(0, 1);
-        var test2 = data.Substring(1, 1);
+        var suitCode = data.Substring(0, 1);
+        var rankCode = data.Substring(1, 1);
         if (data.Length == 3)
         {
-            test2 = data.Substring(1, 2);
+            rankCode = data.Substring(1, 2);
         }
-        switch (test1)
+        switch (suitCode)
         {
             case "0":
                 resulstV = "H";
@@ -1881,7 +1880,7 @@ public class InfoPanel : MonoBehaviour
                 resulstV = "C";
                 break;
         }
-        switch (test2)
+        switch (rankCode)
         {
             case "0":
                 resulstS = "A";
@@ -1929,13 +1928,13 @@ public class InfoPanel : MonoBehaviour
     {
         string resulstV = string.Empty;
         string resulstS = string.Empty;
-        var test1 = data.Substring(0, 1);
-        var test2 = data.Substring(1, 1);
+        var suitCode = data.Substring(0, 1);
+        var rankCode = data.Substring(1, 1);
         if (data.Length == 3)
         {
-            test2 = data.Substring(1, 2);
+            rankCode = data.Substring(1, 2);
         }
-        switch (test1)
+        switch (suitCode)
         {
             case "0":
                 resulstV = "H";
@@ -1950,7 +1949,7 @@ public class InfoPanel : MonoBehaviour
                 resulstV = "C";
                 break;
         }
-        switch (test2)
+        switch (rankCode)
         {
             case "0":
                 resulstS = "A";

@@ -79,10 +79,10 @@ public class PrinterJob : MonoBehaviour
     /// Keys are rank-first, as produced by JJResultProcess and JJ16ResultProcess. An unrecognised
     /// card, including an empty string, gets no padding.
     /// </summary>
-    string groupSpacing(string length)
+    string groupSpacing(string card)
     {
         string space = string.Empty;
-        switch (length)
+        switch (card)
         {
             case "JH":
             case "JS":
@@ -114,10 +114,10 @@ public class PrinterJob : MonoBehaviour
     /// Keys here are suit-first, matching JJ52ResultProcess output such as "H10" or "CQ". Any code
     /// not listed, such as "H5", falls to the default padding.
     /// </summary>
-    string groupSpacing52(string length)
+    string groupSpacing52(string card)
     {
         string space = "           ";
-        switch (length)
+        switch (card)
         {
             case "HJ":
             case "SJ":
@@ -504,8 +504,7 @@ public class PrinterJob : MonoBehaviour
                 secondString = "K";
                 break;
         }
-        string afterChanges = firstString + secondString;
-        return afterChanges;
+        return firstString + secondString;
     }
 
     /// <summary>
@@ -1071,8 +1070,8 @@ public class PrinterJob : MonoBehaviour
             barcode.Rotate = OnBarcode.Barcode.Rotate.Rot0;
 
             byte[] bytes = barcode.drawBarcodeAsBytes();
-            MemoryStream memory2 = new MemoryStream(bytes);
-            barcodeReader = new StreamReader(memory2);
+            MemoryStream barcodeStream = new MemoryStream(bytes);
+            barcodeReader = new StreamReader(barcodeStream);
 
             #endregion
             try

@@ -563,19 +563,19 @@ namespace Galnevio
 
             string data = jsonData(url);
 
-            JsonData data1 = JsonMapper.ToObject(data);
+            JsonData urlData = JsonMapper.ToObject(data);
             string gameID = string.Empty;
             // History is rebuilt from scratch on every load, so records from an earlier load never
             // mix with the new ones.
             Instance.gameHistory.Clear();
             Debug.Log(data);
 
-            JsonData printerBets = data1["data"]["printer"];
-            JsonData normalBets = data1["data"]["normal"];
+            JsonData printerBets = urlData["data"]["printer"];
+            JsonData normalBets = urlData["data"]["normal"];
 
             // Pages of 200 rounded up. For example, totalCount 450 gives 3 pages and 400 gives 2.
             // A count of 0 gives 0 pages.
-            int totalEntrys = (int)data1["totalCount"];
+            int totalEntrys = (int)urlData["totalCount"];
             int totalPages = 0;
 
             Debug.Log(totalEntrys + " total entrys");
@@ -983,7 +983,7 @@ namespace Galnevio
                 yield return null;
             }
 
-            string str = dt.GetText("tc");
+            string luckyNo = dt.GetText("tc");
             int win = 0;
 
             int singleW = 0;
@@ -1057,7 +1057,7 @@ namespace Galnevio
                 Debug.Log("Reset Data Populated");
                 PopulateResetData();
             }
-            StartWheelRotation(str, win, singleW, doubleW, tripleW);
+            StartWheelRotation(luckyNo, win, singleW, doubleW, tripleW);
         }
 
         /// <summary>

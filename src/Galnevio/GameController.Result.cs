@@ -37,11 +37,11 @@ namespace Galnevio
                     // TC1 needs at least three digits, one per reel from outer to inner. Example:
                     // "472" gives reels 4, 7 and 2; characters past the third are ignored.
                     string luckyOne = luckyNo.Substring(0, 1);
-                    int luckyNo0 = int.Parse(luckyOne.ToString());
+                    int luckyNo0 = int.Parse(luckyOne);
                     luckyOne = luckyNo.Substring(1, 1);
-                    int luckyNo1 = int.Parse(luckyOne.ToString());
+                    int luckyNo1 = int.Parse(luckyOne);
                     luckyOne = luckyNo.Substring(2, 1);
-                    int luckyNo2 = int.Parse(luckyOne.ToString());
+                    int luckyNo2 = int.Parse(luckyOne);
 
                     AudioManager.Instance.wheelSpinSound.Play();
                     ins.GetResultTxt().text = string.Empty;
@@ -53,7 +53,7 @@ namespace Galnevio
 
                     // The result text is filled while the reels are only starting. ShowResultTxt
                     // hides the text object before writing to it.
-                    ShowResultTxt(luckyNo.ToString(), totalWon);
+                    ShowResultTxt(luckyNo, totalWon);
 
                     sscript0.startRotation(luckyNo0.ToString(), 1);
                     sscript1.startRotation(luckyNo1.ToString(), 2);
@@ -87,16 +87,16 @@ namespace Galnevio
                     // result such as "12" parses to 12, and all three locals hold that same value.
                     // Only the third reel is spun.
                     luckyOne = luckyNo;
-                    luckyNo0 = int.Parse(luckyOne.ToString());
-                    luckyNo1 = int.Parse(luckyOne.ToString());
-                    luckyNo2 = int.Parse(luckyOne.ToString());
+                    luckyNo0 = int.Parse(luckyOne);
+                    luckyNo1 = int.Parse(luckyOne);
+                    luckyNo2 = int.Parse(luckyOne);
 
                     AudioManager.Instance.wheelSpinSound.Play();
                     ins.GetResultTxt().text = " ";
 
                     sscript2.temp = luckyNo2;
 
-                    ShowResultTxt(luckyOne.ToString(), totalWon);
+                    ShowResultTxt(luckyOne, totalWon);
                     sscript2.startRotation(luckyNo2.ToString(), 3);
                     wheelAnimToggle = !wheelAnimToggle;
 
@@ -131,21 +131,21 @@ namespace Galnevio
                     // luckyNo1, and the second goes to luckyNo2. Example: "38" turns reel 2 to 3
                     // and reel 3 to 8; this game spins no first reel.
                     luckyOne = luckyNo.Substring(0, 1);
-                    luckyNo0 = int.Parse(luckyOne.ToString());
+                    luckyNo0 = int.Parse(luckyOne);
 
                     luckyOne = luckyNo.Substring(0, 1);
 
-                    luckyNo1 = int.Parse(luckyOne.ToString());
+                    luckyNo1 = int.Parse(luckyOne);
 
                     luckyOne = luckyNo.Substring(1, 1);
-                    luckyNo2 = int.Parse(luckyOne.ToString());
+                    luckyNo2 = int.Parse(luckyOne);
 
                     AudioManager.Instance.wheelSpinSound.Play();
                     ins.GetResultTxt().text = " ";
 
                     sscript1.temp = luckyNo1;
                     sscript2.temp = luckyNo2;
-                    ShowResultTxt(luckyNo.ToString(), totalWon);
+                    ShowResultTxt(luckyNo, totalWon);
 
                     sscript1.startRotation(luckyNo1.ToString(), 2);
                     sscript2.startRotation(luckyNo2.ToString(), 3);
@@ -175,11 +175,11 @@ namespace Galnevio
                     // The second reel value and luckyNo2 both come from the second character, so
                     // the string needs at least two digits.
                     luckyOne = luckyNo.Substring(0, 1);
-                    luckyNo0 = int.Parse(luckyOne.ToString());
+                    luckyNo0 = int.Parse(luckyOne);
                     luckyOne = luckyNo.Substring(1, 1);
-                    luckyNo1 = int.Parse(luckyOne.ToString());
+                    luckyNo1 = int.Parse(luckyOne);
                     luckyOne = luckyNo.Substring(1, 1);
-                    luckyNo2 = int.Parse(luckyOne.ToString());
+                    luckyNo2 = int.Parse(luckyOne);
 
                     AudioManager.Instance.wheelSpinSound.Play();
                     ins.UpdateResult(string.Empty);
@@ -268,11 +268,11 @@ namespace Galnevio
                     luckyOne = luckyNo.Substring(0, 1);
                             Debug.Log("c1:"+luckyOne);
 
-                    luckyNo0 = int.Parse(luckyOne.ToString());
+                    luckyNo0 = int.Parse(luckyOne);
                     luckyOne = luckyNo.Substring(1, 1);
-                    luckyNo1 = int.Parse(luckyOne.ToString());
+                    luckyNo1 = int.Parse(luckyOne);
                     luckyOne = luckyNo.Substring(1, 1);
-                    luckyNo2 = int.Parse(luckyOne.ToString());
+                    luckyNo2 = int.Parse(luckyOne);
 
                     AudioManager.Instance.wheelSpinSound.Play();
                     ins.UpdateResult(string.Empty);
@@ -356,16 +356,16 @@ namespace Galnevio
                     // number instead. Example: "35" gives 5 and "312" gives 12; the leading digit
                     // is read separately below.
                     luckyOne = luckyNo.Substring(1, 1);
-                    luckyNo2 = int.Parse(luckyOne.ToString());
+                    luckyNo2 = int.Parse(luckyOne);
 
                     if (luckyNo.Length == 3)
                     {
                         luckyOne = luckyNo.Substring(1, 2);
-                        luckyNo2 = int.Parse(luckyOne.ToString());
+                        luckyNo2 = int.Parse(luckyOne);
                     }
 
                     luckyOne = luckyNo.Substring(0, 1);
-                    luckyNo0 = int.Parse(luckyOne.ToString());
+                    luckyNo0 = int.Parse(luckyOne);
 
                     // The reels are crossed here: the first reel turns to the tail number and the
                     // second reel to the leading digit, and temp follows the same pairing. For
@@ -771,7 +771,7 @@ namespace Galnevio
                 case UIManager.GameType.TC1:
 
                     UIManager.Instance.GetResultTxt().gameObject.SetActive(false);
-                    UIManager.Instance.GetResultTxt().text = number.ToString();
+                    UIManager.Instance.GetResultTxt().text = number;
 
                     UIManager.Instance.EnableWinLabel(false);
                     StartCoroutine(Res(number, totalWin));
@@ -786,7 +786,7 @@ namespace Galnevio
 
                 case UIManager.GameType.DOUBLE_CHANCE:
                     UIManager.Instance.GetResultTxt().gameObject.SetActive(false);
-                    UIManager.Instance.GetResultTxt().text = number.ToString();
+                    UIManager.Instance.GetResultTxt().text = number;
 
                     UIManager.Instance.EnableWinLabel(false);
                     StartCoroutine(Res(number, totalWin));
