@@ -505,39 +505,39 @@ namespace Galnevio
             // number with no decimals. For example, 2 days gives "172800000".
             string daysInMSformat = timeInProgress.TotalMilliseconds.ToString("####");
 
-            string epoch = string.Empty;
+            string getGameHistoryURL = string.Empty;
             // Uses a UTC timestamp with invariant culture, so the format does not depend on device
             // locale.
             String strDateTime = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture);
             switch (UIManager.Instance.gameType)
             {
                 default:
-                    epoch = "http://games.example/api/playerGamesNew.php?username=" + userName + "&game=TC1&fromDate=" + daysInMSformat + "&toDate=" + daysInMSformat + "&time="+strDateTime;
+                    getGameHistoryURL = "http://games.example/api/playerGamesNew.php?username=" + userName + "&game=TC1&fromDate=" + daysInMSformat + "&toDate=" + daysInMSformat + "&time="+strDateTime;
                     break;
                 case UIManager.GameType.GameS2W:
-                    epoch = "http://games.example/api/playerGamesNew.php?username=" + userName + "&game=STW1&fromDate=" + daysInMSformat + "&toDate=" + daysInMSformat + "&time=" + strDateTime;
+                    getGameHistoryURL = "http://games.example/api/playerGamesNew.php?username=" + userName + "&game=STW1&fromDate=" + daysInMSformat + "&toDate=" + daysInMSformat + "&time=" + strDateTime;
                     break;
                 case UIManager.GameType.DOUBLE_CHANCE:
-                    epoch = "http://games.example/api/playerGamesNew.php?username=" + userName + "&game=DC1&fromDate=" + daysInMSformat + "&toDate=" + daysInMSformat + "&time=" + strDateTime;
+                    getGameHistoryURL = "http://games.example/api/playerGamesNew.php?username=" + userName + "&game=DC1&fromDate=" + daysInMSformat + "&toDate=" + daysInMSformat + "&time=" + strDateTime;
                     break;
                 case UIManager.GameType.GameJJ1:
-                    epoch = "http://games.example/api/playerGamesNew.php?username=" + userName + "&game=JJ1&fromDate=" + daysInMSformat + "&toDate=" + daysInMSformat + "&time=" + strDateTime;
+                    getGameHistoryURL = "http://games.example/api/playerGamesNew.php?username=" + userName + "&game=JJ1&fromDate=" + daysInMSformat + "&toDate=" + daysInMSformat + "&time=" + strDateTime;
                     break;
                 case UIManager.GameType.Game16C:
-                    epoch = "http://games.example/api/playerGamesNew.php?username=" + userName + "&game=SC1&fromDate=" + daysInMSformat + "&toDate=" + daysInMSformat + "&time=" + strDateTime;
+                    getGameHistoryURL = "http://games.example/api/playerGamesNew.php?username=" + userName + "&game=SC1&fromDate=" + daysInMSformat + "&toDate=" + daysInMSformat + "&time=" + strDateTime;
                     break;
                 case UIManager.GameType.Game52C:
-                    epoch = "http://games.example/api/playerGamesNew.php?username=" + userName + "&game=FC1&fromDate=" + daysInMSformat + "&toDate=" + daysInMSformat + "&time=" + strDateTime;
+                    getGameHistoryURL = "http://games.example/api/playerGamesNew.php?username=" + userName + "&game=FC1&fromDate=" + daysInMSformat + "&toDate=" + daysInMSformat + "&time=" + strDateTime;
                     break;
 
                 case UIManager.GameType.RT1:
-                    epoch = "http://games.example/api/playerGamesNew.php?username=" + userName + "&game=RT1&fromDate=" + daysInMSformat + "&toDate=" + daysInMSformat + "&time=" + strDateTime;
+                    getGameHistoryURL = "http://games.example/api/playerGamesNew.php?username=" + userName + "&game=RT1&fromDate=" + daysInMSformat + "&toDate=" + daysInMSformat + "&time=" + strDateTime;
                     break;
 
             }
-            WWW wWW = new WWW(epoch);
-            Debug.Log(epoch);
-            StartCoroutine(loadData(wWW, printType));
+            WWW wwwData = new WWW(getGameHistoryURL);
+            Debug.Log(getGameHistoryURL);
+            StartCoroutine(loadData(wwwData, printType));
         }
 
         /// <summary>
