@@ -45,7 +45,6 @@ namespace Galnevio
             string spinNo = dt.GetInt("spin_no").ToString();
             ISFSArray results = new SFSArray();
             string luckyNo = string.Empty;
-            string str3 = string.Empty;
             int bonus;
             int index = 0;
             switch (UIManager.Instance.gameType)
@@ -155,7 +154,6 @@ namespace Galnevio
                             // and 2.
                             int firstDigit = Convert.ToInt32(luckyNo.Substring(0, 1));
                             int secondDigit = Convert.ToInt32(luckyNo.Substring(1, 1));
-                            int num14 = Convert.ToInt32(luckyNo.Substring(0, 1));
                             wheel1.temp = firstDigit;
                             wheel2.temp = secondDigit;
                             wheel1.startRotationImmediate(luckyNo.Substring(0, 1), 1);
@@ -1067,7 +1065,6 @@ namespace Galnevio
             }
             int runningCost = 0;
             int affordable = 0;
-            ISFSArray array = new SFSArray();
             foreach (string seat in randomBetArray)
             {
                 runningCost += this.curChip;
